@@ -17,7 +17,12 @@ namespace obdato
         /// <returns></returns>
         public static string GetCurentProjectDirectory()
         {
-            return Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+            string strCodeBase = Assembly.GetExecutingAssembly().GetName().CodeBase;
+            if (strCodeBase.StartsWith("file:"))
+            {
+                strCodeBase = new Uri(strCodeBase).LocalPath;
+            }
+            return Path.GetDirectoryName(strCodeBase);
         }
 
         /// <summary>
@@ -56,7 +61,7 @@ namespace obdato
         /// <returns></returns>
         public static bool IsProjectExistSubDir(string strSubDirectoryName)
         {
-            string strSubDirPath = CFileOperation.GetCurentProjectDirectory() + @"\" + strSubDirectoryName;
+            string strSubDirPath = CFileOperation.GetCurentProjectDirectory() + Path.DirectorySeparatorChar + strSubDirectoryName;
             return IsThisDirectoryExist(strSubDirPath);
         }
 
@@ -93,8 +98,8 @@ namespace obdato
         /// <returns></returns>
         public static string CutParentPath(string strFullPath)
         {
-            strFullPath = strFullPath.TrimEnd(new char[] { '\\' });
-            return strFullPath.Substring(strFullPath.LastIndexOf('\\') + 1);
+            strFullPath = strFullPath.TrimEnd(new char[] { Path.DirectorySeparatorChar });
+            return strFullPath.Substring(strFullPath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
         }
 
         /// <summary>
@@ -145,7 +150,7 @@ namespace obdato
         /// <param name="strSubDirectoryName"></param>
         public static bool CreateProjectSubDirectory(string strSubDirectoryName)
         {
-            string path = CFileOperation.GetCurentProjectDirectory() + @"\" + strSubDirectoryName;
+            string path = CFileOperation.GetCurentProjectDirectory() + Path.DirectorySeparatorChar + strSubDirectoryName;
             return CreateDirectory(path);
         }
 
@@ -163,9 +168,9 @@ namespace obdato
             {
                 CreateProjectSubDirectory(ThisDownloadInfo.CompanyName);
             }
-            if (!IsProjectExistSubDir(ConfigSubDirName + @"\" + ThisDownloadInfo.CompanyName))
+            if (!IsProjectExistSubDir(ConfigSubDirName + Path.DirectorySeparatorChar + ThisDownloadInfo.CompanyName))
             {
-                CreateProjectSubDirectory(ConfigSubDirName + @"\" + ThisDownloadInfo.CompanyName);
+                CreateProjectSubDirectory(ConfigSubDirName + Path.DirectorySeparatorChar + ThisDownloadInfo.CompanyName);
             }
 
             for (int i = 0; i < ThisDownloadInfo.FileList.Count; i++)
@@ -186,7 +191,7 @@ namespace obdato
                     byte[] GZIPByte = GZIP.inflate(Clear_btOutput_Remove_IMEI);
 
                     string StrXML = CXMLParse.ConverByteToString(GZIPByte, GZIPByte.Length);
-                    BinaryWriter bw = new BinaryWriter(File.Create(CFileOperation.GetCurentProjectDirectory() + @"\" + ConfigSubDirName + @"\" + ThisDownloadInfo.CompanyName + @"\" + ((CDownloadFileInfo)ThisDownloadInfo.FileList[i]).FileName));
+                    BinaryWriter bw = new BinaryWriter(File.Create(CFileOperation.GetCurentProjectDirectory() + Path.DirectorySeparatorChar + ConfigSubDirName + Path.DirectorySeparatorChar + ThisDownloadInfo.CompanyName + Path.DirectorySeparatorChar + ((CDownloadFileInfo)ThisDownloadInfo.FileList[i]).FileName));
                     bw.Write(XmlToByte);
                     bw.Close();
                 }
@@ -196,7 +201,7 @@ namespace obdato
                     {
                         continue;
                     }
-                    CXMLParse.DownloadFile(((CDownloadFileInfo)ThisDownloadInfo.FileList[i]).Link, ConfigSubDirName + @"\" + ThisDownloadInfo.CompanyName + @"\" +
+                    CXMLParse.DownloadFile(((CDownloadFileInfo)ThisDownloadInfo.FileList[i]).Link, ConfigSubDirName + Path.DirectorySeparatorChar + ThisDownloadInfo.CompanyName + Path.DirectorySeparatorChar +
                         ((CDownloadFileInfo)ThisDownloadInfo.FileList[i]).FileName);
                 }
             }
@@ -244,13 +249,13 @@ namespace obdato
             {
                 CreateProjectSubDirectory(ThisDownloadInfo.CompanyName);
             }
-            if (!IsProjectExistSubDir(ConfigSubDirName + @"\" + ThisDownloadInfo.CompanyName))
+            if (!IsProjectExistSubDir(ConfigSubDirName + Path.DirectorySeparatorChar + ThisDownloadInfo.CompanyName))
             {
-                CreateProjectSubDirectory(ConfigSubDirName + @"\" + ThisDownloadInfo.CompanyName);
+                CreateProjectSubDirectory(ConfigSubDirName + Path.DirectorySeparatorChar + ThisDownloadInfo.CompanyName);
             }
             byte[] StrXMLToByte = CFileOperation.Encrypt(strXML);
-            BinaryWriter bw = new BinaryWriter(File.Create(CFileOperation.GetCurentProjectDirectory() + @"\" + ConfigSubDirName +
-                @"\" + ThisDownloadInfo.CompanyName + @"\" + DownloadFileName));
+            BinaryWriter bw = new BinaryWriter(File.Create(CFileOperation.GetCurentProjectDirectory() + Path.DirectorySeparatorChar + ConfigSubDirName +
+                Path.DirectorySeparatorChar + ThisDownloadInfo.CompanyName + Path.DirectorySeparatorChar + DownloadFileName));
             bw.Write(StrXMLToByte);
             bw.Close();
         }
@@ -262,7 +267,7 @@ namespace obdato
         /// <returns></returns>
         public static string ReturnFilePath(CDownloadInfo ThisDownloadInfo)
         {
-            return GetCurentProjectDirectory() + @"\" + ConfigSubDirName + @"\" + ThisDownloadInfo.CompanyName;
+            return GetCurentProjectDirectory() + Path.DirectorySeparatorChar + ConfigSubDirName + Path.DirectorySeparatorChar + ThisDownloadInfo.CompanyName;
         }
 
         /// <summary>
@@ -304,7 +309,7 @@ namespace obdato
         /// <returns></returns>
         public static bool CheckConfigFile(string subDirectory)
         {
-            string XMLFile = subDirectory + @"\" + DownloadFileName;
+            string XMLFile = subDirectory + Path.DirectorySeparatorChar + DownloadFileName;
             string ConfigFilePath = subDirectory;
 
             if (!IsThisFileExist(XMLFile))
@@ -328,7 +333,7 @@ namespace obdato
             {
                 if (ThisDownloadInfo.FileList.Count > 0)
                 {
-                    if (!IsThisFileExist(ConfigFilePath + @"\" + ((CDownloadFileInfo)ThisDownloadInfo.FileList[i]).FileName))
+                    if (!IsThisFileExist(ConfigFilePath + Path.DirectorySeparatorChar + ((CDownloadFileInfo)ThisDownloadInfo.FileList[i]).FileName))
                     {
                         return false;
                     }
@@ -436,12 +441,12 @@ namespace obdato
         /// <returns></returns>
         public static interfaceinfo CheckConfigInfo()
         {
-            if (!Directory.Exists(GetCurentProjectDirectory() + @"//" + ConfigSubDirName))
+            if (!Directory.Exists(GetCurentProjectDirectory() + Path.DirectorySeparatorChar + ConfigSubDirName))
             {
-                Directory.CreateDirectory(GetCurentProjectDirectory() + @"//" + ConfigSubDirName);
+                Directory.CreateDirectory(GetCurentProjectDirectory() + Path.DirectorySeparatorChar + ConfigSubDirName);
             }
 
-            string[] SubDirs = CFileOperation.GetSubDirs(GetCurentProjectDirectory() + @"//"
+            string[] SubDirs = CFileOperation.GetSubDirs(GetCurentProjectDirectory() + Path.DirectorySeparatorChar
                 + ConfigSubDirName);
             string[] CompanyArray = CFileOperation.GetCompanyArray(SubDirs);
             interfaceinfo returnInfo = new interfaceinfo("1");
@@ -466,7 +471,7 @@ namespace obdato
             for (int i = 0; i < CompanyArray.Length; i++)
             {
                 label lb = new label();
-                lb.mc = (CompanyArray[i].Substring(CompanyArray[i].LastIndexOf(@"\") + 1));
+                lb.mc = (CompanyArray[i].Substring(CompanyArray[i].LastIndexOf(Path.DirectorySeparatorChar) + 1));
                 lb.hh = 0;
                 lb.y = 10 + i * 30;
                 lb.x = 0;

@@ -18,7 +18,7 @@ namespace obdato
 
         public static string INI_FILE_NAME
         {
-            get { return CFileOperation.GetCurentProjectDirectory() + "\\ObdatoSet.psc"; }
+            get { return CFileOperation.GetCurentProjectDirectory() + System.IO.Path.DirectorySeparatorChar + "ObdatoSet.psc"; }
         }
     }
 }

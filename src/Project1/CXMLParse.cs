@@ -215,7 +215,7 @@ namespace obdato
                 if (part.Length > 1 && part.TrimEnd(' ', '.').Length == 0)
                     throw new ArgumentException("Invalid file name", "strSubPathName");
             }
-            return CFileOperation.GetCurentProjectDirectory() + "\\" + strSubPathName;
+            return CFileOperation.GetCurentProjectDirectory() + Path.DirectorySeparatorChar + strSubPathName;
         }
 
         public static void DownloadFile(string strUrl, string strSubPathName)

@@ -532,9 +532,9 @@ namespace obdato
                                             }
                                             else
                                             {
-                                                if (File.Exists(pageclass.filepath + "\\" + c.pic))
+                                                if (File.Exists(pageclass.filepath + Path.DirectorySeparatorChar + c.pic))
                                                 {
-                                                    Bitmap ip = new Bitmap(pageclass.filepath + "\\" + c.pic);
+                                                    Bitmap ip = new Bitmap(pageclass.filepath + Path.DirectorySeparatorChar + c.pic);
                                                     imglist.Images.Add(ip);
                                                     lvi.ImageIndex = iCnt++;
                                                 }
@@ -1826,9 +1826,9 @@ namespace obdato
                                             }
                                             else
                                             {
-                                                if (File.Exists(pageclass.filepath + "\\" + c.pic))
+                                                if (File.Exists(pageclass.filepath + Path.DirectorySeparatorChar + c.pic))
                                                 {
-                                                    Bitmap ip = new Bitmap(pageclass.filepath + "\\" + c.pic);
+                                                    Bitmap ip = new Bitmap(pageclass.filepath + Path.DirectorySeparatorChar + c.pic);
                                                     imglist.Images.Add(ip);
                                                     lvi.ImageIndex = iCnt++;
                                                 }
@@ -1900,9 +1900,9 @@ namespace obdato
                                                 }
                                                 else
                                                 {
-                                                    if (File.Exists(pageclass.filepath + "\\" + c.pic))
+                                                    if (File.Exists(pageclass.filepath + Path.DirectorySeparatorChar + c.pic))
                                                     {
-                                                        Bitmap ip = new Bitmap(pageclass.filepath + "\\" + c.pic);
+                                                        Bitmap ip = new Bitmap(pageclass.filepath + Path.DirectorySeparatorChar + c.pic);
                                                         imglist.Images.Add(ip);
                                                         lvi.ImageIndex = iCnt++;
                                                     }

@@ -4,8 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.IO;
 using System.Text;
-using QRCode.Core;//二维条码模块
-using QRCode.Item;//二维条码模块
 
 using System.Runtime.InteropServices;
 

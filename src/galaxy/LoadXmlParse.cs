@@ -5,7 +5,6 @@ using System.Collections;
 using System.Xml;
 using System.Runtime.InteropServices;
 using System.Drawing;
-using Microsoft.WindowsMobile.PocketOutlook.MessageInterception;
 using Microsoft.WindowsMobile.PocketOutlook;
 using System.Net;
 using System.IO;
@@ -48,7 +47,7 @@ namespace obdato
             byte[] mainxml;
 
             string strxml = "";
-            string filename = pageclass.filepath + "\\" + pageclass.xmlName;
+            string filename = pageclass.filepath + Path.DirectorySeparatorChar + pageclass.xmlName;
             if (File.Exists(filename))
             {
                 StreamReader sr = new StreamReader(filename);

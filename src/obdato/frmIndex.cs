@@ -7,7 +7,6 @@ namespace obdato
     using System.Collections;
     using System.Drawing;
     using System.Windows.Forms;
-    using obdato.Lib;
 
     public class frmIndex : _Form
     {
@@ -188,7 +187,7 @@ namespace obdato
             this.Controls.Add(this.panel2);
             this.Controls.Add(this.panel1);
             this.MinimizeBox = false;
-            this.Text = obdato.Lib.pageclass.titleText;
+            this.Text = obdato.pageclass.titleText;
             this.KeyUp += new System.Windows.Forms.KeyEventHandler(this.frmIndex_KeyDown);
             this.Load += new System.EventHandler(this.frmIndex_Load);
         }
@@ -197,7 +196,7 @@ namespace obdato
         {
             AppSet.LoadSet();
 
-            if (!System.IO.File.Exists(obdato.Lib.pageclass.filepath + "\\" + obdato.Lib.pageclass.xmlName))
+            if (!System.IO.File.Exists(obdato.pageclass.filepath + Path.DirectorySeparatorChar + obdato.pageclass.xmlName))
             {
                 if (this.intface.vbItemList.Count > 0)
                 {
@@ -209,7 +208,7 @@ namespace obdato
                     }
                     else
                     {
-                        obdato.Lib.pageclass.filepath = (string)((btn)this.intface.vbItemList[1]).ac.hashParameter["dz"];
+                        obdato.pageclass.filepath = (string)((btn)this.intface.vbItemList[1]).ac.hashParameter["dz"];
                     }
                 }
             }
@@ -223,7 +222,7 @@ namespace obdato
             try
             {
                 ClearPageclass();
-                obdato.Lib.LoadXmlParse.loadXmlData();
+                obdato.LoadXmlParse.loadXmlData();
 
                 this.appcount = pageclass.hashapp.Count;
                 this.loadItemData();
@@ -260,11 +259,11 @@ namespace obdato
                 {
                     _PictureBox pic = new _PictureBox();
 
-                    if (System.IO.File.Exists(obdato.Lib.pageclass.filepath + "\\" + ((appinfo)pageclass.hashapp[pageclass.listapp[i]]).pic))
+                    if (System.IO.File.Exists(obdato.pageclass.filepath + Path.DirectorySeparatorChar + ((appinfo)pageclass.hashapp[pageclass.listapp[i]]).pic))
                     {
                         try
                         {
-                            System.Drawing.Bitmap bmpNew = new System.Drawing.Bitmap(obdato.Lib.pageclass.filepath + "\\" + ((appinfo)pageclass.hashapp[pageclass.listapp[i]]).pic);
+                            System.Drawing.Bitmap bmpNew = new System.Drawing.Bitmap(obdato.pageclass.filepath + Path.DirectorySeparatorChar + ((appinfo)pageclass.hashapp[pageclass.listapp[i]]).pic);
                             pic.Image = bmpNew;
                         }
                         catch (System.Exception) { }
@@ -315,7 +314,7 @@ namespace obdato
             {
                 this.panel3.Focus();
                 this.panel3.Controls.Clear();
-                appinfo appinfo = (obdato.Lib.appinfo)pageclass.hashapp[pageclass.listapp[no]];
+                appinfo appinfo = (obdato.appinfo)pageclass.hashapp[pageclass.listapp[no]];
                 pageclass.appinfoid = appinfo.id;
                 System.Collections.Hashtable hashface = appinfo.hashfaceinfo;
                 this.iCurrScrollValue = 0;
@@ -360,7 +359,7 @@ namespace obdato
                         switch (listface[i].GetType().Name)
                         {
                             case "label":
-                                obdato.Lib.label label = (obdato.Lib.label)listface[i];
+                                obdato.label label = (obdato.label)listface[i];
                                 _Label lbl = setlabelcontrol(label);
                                 lbl.__TabIndex = this.panel3.Controls.Count;
                                 lbl.KeyUp += new System.Windows.Forms.KeyEventHandler(this.frmEdit_KeyUp);
@@ -368,7 +367,7 @@ namespace obdato
                                 this.panel3.Controls.Add(lbl);
                                 break;
                             case "pic":
-                                pic pic = (obdato.Lib.pic)listface[i];
+                                pic pic = (obdato.pic)listface[i];
                                 _PictureBox pbox = setpiccontrol(pic);
                                 pbox.__TabIndex = this.panel3.Controls.Count;
                                 pbox.KeyUp += new System.Windows.Forms.KeyEventHandler(this.frmEdit_KeyUp);
@@ -376,7 +375,7 @@ namespace obdato
                                 this.panel3.Controls.Add(pbox);
                                 break;
                             case "link":
-                                link link = (obdato.Lib.link)listface[i];
+                                link link = (obdato.link)listface[i];
                                 _LinkLabel llbl = setlinkcontrol(link);
                                 this.hashselect.Add(this.iindex.ToString(), link);
                                 llbl.Click += new System.EventHandler(this.frmOther);
@@ -390,7 +389,7 @@ namespace obdato
                                 this.panel3.Controls.Add(llbl);
                                 break;
                             case "btn":
-                                btn btn = (obdato.Lib.btn)listface[i];
+                                btn btn = (obdato.btn)listface[i];
                                 _Button btn2 = setbtncontrol(btn);
                                 this.hashselect.Add(this.iindex.ToString(), btn);
                                 btn2.Click += new System.EventHandler(this.frmOther);
@@ -404,11 +403,11 @@ namespace obdato
                                 this.panel3.Controls.Add(btn2);
                                 break;
                             case "menu":
-                                obdato.Lib.menu menu = (obdato.Lib.menu)listface[i];
+                                obdato.menu menu = (obdato.menu)listface[i];
                                 setmenucontrol(menu);
                                 break;
                             case "edit":
-                                obdato.Lib.edit edit = (obdato.Lib.edit)listface[i];
+                                obdato.edit edit = (obdato.edit)listface[i];
                                 if (edit.ilabel != null)
                                 {
                                     bool blLabel = false;
@@ -457,7 +456,7 @@ namespace obdato
 
                                 break;
                             case "rbtn":
-                                obdato.Lib.rbtn rbtn = (obdato.Lib.rbtn)listface[i];
+                                obdato.rbtn rbtn = (obdato.rbtn)listface[i];
                                 System.Collections.ArrayList listRadioButton = this.setrbtncontrol(rbtn);
                                 for (int j = 0; j < listRadioButton.Count; j++)
                                 {
@@ -474,7 +473,7 @@ namespace obdato
                                 }
                                 break;
                             case "cbtn":
-                                obdato.Lib.cbtn cbtn = (obdato.Lib.cbtn)listface[i];
+                                obdato.cbtn cbtn = (obdato.cbtn)listface[i];
                                 var checkBtn = this.setcbtncontrol(cbtn);
 
                                 checkBtn.__TabIndex = this.panel3.Controls.Count;
@@ -487,7 +486,7 @@ namespace obdato
                                 checkBtn.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.frmEdit_KeyPress);
                                 break;
                             case "combobox":
-                                obdato.Lib.combobox cbox = (obdato.Lib.combobox)listface[i];
+                                obdato.combobox cbox = (obdato.combobox)listface[i];
                                 var combox = this.setcomboboxcontrol(cbox);
                                 this.hashselect.Add(this.iindex.ToString(), cbox);
                                 combox.Click += new System.EventHandler(this.frmOther);
@@ -504,7 +503,7 @@ namespace obdato
                                 this.panel3.Controls.Add(combox);
                                 break;
                             case "listbox":
-                                this.listbox = (obdato.Lib.listbox)listface[i];
+                                this.listbox = (obdato.listbox)listface[i];
 
                                 _ListView listview = new _ListView();
                                 listview.View = System.Windows.Forms.View.Details;
@@ -564,7 +563,7 @@ namespace obdato
                                 }
                                 for (int j = 0; j < this.listbox.items.Count && (j < listpage || listpage == 0); j++)
                                 {
-                                    item item = (obdato.Lib.item)this.listbox.items[j];
+                                    item item = (obdato.item)this.listbox.items[j];
                                     System.Collections.ArrayList columns = item.column;
                                     System.Windows.Forms.ListViewItem lvitem = new System.Windows.Forms.ListViewItem();
                                     for (int k = 0; k < this.listbox.columns.Count; k++)
@@ -586,9 +585,9 @@ namespace obdato
                                                     res.Close();
                                                     lvitem.ImageIndex = imgcount++;
                                                 }
-                                                else if (File.Exists(obdato.Lib.pageclass.filepath + "\\" + column.pic))
+                                                else if (File.Exists(obdato.pageclass.filepath + Path.DirectorySeparatorChar + column.pic))
                                                 {
-                                                    System.Drawing.Bitmap bmpNew = new System.Drawing.Bitmap(obdato.Lib.pageclass.filepath + "\\" + column.pic);
+                                                    System.Drawing.Bitmap bmpNew = new System.Drawing.Bitmap(obdato.pageclass.filepath + Path.DirectorySeparatorChar + column.pic);
                                                     this.imglist.Images.Add(bmpNew);
                                                     lvitem.ImageIndex = imgcount++;
                                                 }
@@ -677,13 +676,13 @@ namespace obdato
             string help = "";
             if (pageclass.appinfoid.Length > 0)
             {
-                appinfo appinfo = (obdato.Lib.appinfo)pageclass.hashapp[pageclass.appinfoid];
+                appinfo appinfo = (obdato.appinfo)pageclass.hashapp[pageclass.appinfoid];
                 interfaceinfo intface = (interfaceinfo)appinfo.hashfaceinfo[appinfo.ff];
                 Control control;
                 objectclass stru = null;
                 if (tabindex < this.panel3.Controls.Count)
                 {
-                    obdato.Lib.LoadXmlParse.GetControlFocus(tabindex, out control, this.panel3.Controls);
+                    obdato.LoadXmlParse.GetControlFocus(tabindex, out control, this.panel3.Controls);
                     string tag = "";
                     if (control.GetType().Name.Equals("_Button"))
                     {
@@ -755,12 +754,12 @@ namespace obdato
             }
         }
 
-        public _Label setlabelcontrol(obdato.Lib.label label)
+        public _Label setlabelcontrol(obdato.label label)
         {
             return setlabelcontrol(label, true, 0);
         }
 
-        public _Label setlabelcontrol(obdato.Lib.label label, bool bl, int sep)
+        public _Label setlabelcontrol(obdato.label label, bool bl, int sep)
         {
             _Label llbl = new _Label();
             llbl.__Name = label.id;
@@ -812,7 +811,7 @@ namespace obdato
                 }
 
                 int height = label.h;
-                llbl.Font = obdato.Lib.LoadXmlParse.getFontSizeStyle(label.s, label.style);
+                llbl.Font = obdato.LoadXmlParse.getFontSizeStyle(label.s, label.style);
                 //size
                 if (label.w != 0 && label.h != 0)
                 {
@@ -879,9 +878,9 @@ namespace obdato
                 res.Close();
 
             }
-            else if (File.Exists(obdato.Lib.pageclass.filepath + "\\" + pic.dz))
+            else if (File.Exists(obdato.pageclass.filepath + Path.DirectorySeparatorChar + pic.dz))
             {
-                bmpNew = new System.Drawing.Bitmap(obdato.Lib.pageclass.filepath + "\\" + pic.dz);
+                bmpNew = new System.Drawing.Bitmap(obdato.pageclass.filepath + Path.DirectorySeparatorChar + pic.dz);
                 picbox.Image = bmpNew;
                 picbox.Size = new System.Drawing.Size(bmpNew.Width, bmpNew.Height);
             }
@@ -1008,7 +1007,7 @@ namespace obdato
                 y = frmtop;
             }
             llink.Location = new System.Drawing.Point(x, y);
-            llink.Font = obdato.Lib.LoadXmlParse.getFontSizeStyle(link.s, link.style);
+            llink.Font = obdato.LoadXmlParse.getFontSizeStyle(link.s, link.style);
             //size
             if (link.w != 0)
             {
@@ -1188,7 +1187,7 @@ namespace obdato
             return combox;
         }
 
-        public void setmenucontrol(obdato.Lib.menu menu)
+        public void setmenucontrol(obdato.menu menu)
         {
             if (menu.LR == 0)
             {
@@ -1226,7 +1225,7 @@ namespace obdato
             return itemMenu;
         }
 
-        public _TextBox seteditcontrol(obdato.Lib.edit edit)
+        public _TextBox seteditcontrol(obdato.edit edit)
         {
             _TextBox text = new _TextBox();
 
@@ -1294,7 +1293,7 @@ namespace obdato
             return text;
         }
 
-        public System.Collections.ArrayList setrbtncontrol(obdato.Lib.rbtn rbtn)
+        public System.Collections.ArrayList setrbtncontrol(obdato.rbtn rbtn)
         {
             int x = rbtn.x;
             int y = rbtn.y;
@@ -1363,7 +1362,7 @@ namespace obdato
             return listRadioButton;
         }
 
-        public _CheckBox setcbtncontrol(obdato.Lib.cbtn cbtn)
+        public _CheckBox setcbtncontrol(obdato.cbtn cbtn)
         {
             int x = cbtn.x;
             int y = cbtn.y;
@@ -1677,7 +1676,7 @@ namespace obdato
                             {
                                 this.tabindex = this.panel3.Controls.Count - 1;
                             }
-                        } while (obdato.Lib.LoadXmlParse.GetControlFocus(tabindex, out control, panel3.Controls));//跳过这几个控件
+                        } while (obdato.LoadXmlParse.GetControlFocus(tabindex, out control, panel3.Controls));//跳过这几个控件
                         if (this.tabcount > 0)
                         {
                             if (control.GetType().Name.Equals("_Label"))
@@ -1717,7 +1716,7 @@ namespace obdato
                                 if (this.vScrollBar1.Visible)
                                     this.vScrollBar1.Value = 0;
                             }
-                        } while (obdato.Lib.LoadXmlParse.GetControlFocus(tabindex, out control, panel3.Controls));//跳过这几个控件
+                        } while (obdato.LoadXmlParse.GetControlFocus(tabindex, out control, panel3.Controls));//跳过这几个控件
                         if (this.tabcount > 0)
                         {
                             if (control.GetType().Name.Equals("_Label"))
@@ -1852,7 +1851,7 @@ namespace obdato
                 else if (cnt.GetType().Name.Equals("_ComboBox"))
                 {
                     this.tabindex = ((_ComboBox)cnt).__TabIndex;
-                    appinfo appinfo = (obdato.Lib.appinfo)pageclass.hashapp[pageclass.appinfoid];
+                    appinfo appinfo = (obdato.appinfo)pageclass.hashapp[pageclass.appinfoid];
                     interfaceinfo intface = (interfaceinfo)appinfo.hashfaceinfo[appinfo.ff];
                     combobox menu = (combobox)LoadXmlParse.GetStructByControl(((_ComboBox)cnt).__Tag, intface);
                     if (menu.menu != null && menu.menu.listlbutton.Count > 0)
@@ -1880,7 +1879,7 @@ namespace obdato
                 if (cnt.GetType().Name.Equals("_ComboBox"))
                 {
                     this.tabindex = ((_ComboBox)cnt).__TabIndex;
-                    appinfo appinfo = (obdato.Lib.appinfo)pageclass.hashapp[pageclass.appinfoid];
+                    appinfo appinfo = (obdato.appinfo)pageclass.hashapp[pageclass.appinfoid];
                     interfaceinfo intface = (interfaceinfo)appinfo.hashfaceinfo[appinfo.ff];
                     combobox menu = (combobox)LoadXmlParse.GetStructByControl(((_ComboBox)cnt).__Tag, intface);
                     //在菜单添加
@@ -2284,7 +2283,7 @@ namespace obdato
                             bool bl = true;
                             if (check.Equals("1"))
                             {
-                                appinfo appinfo = (obdato.Lib.appinfo)pageclass.hashapp[pageclass.listapp[this.select]];
+                                appinfo appinfo = (obdato.appinfo)pageclass.hashapp[pageclass.listapp[this.select]];
                                 interfaceinfo intface = (interfaceinfo)appinfo.hashfaceinfo[appinfo.ff];
                                 LoadXmlParse.GetbrPostData(out blope, "", intface, panel3.Controls);
                             }
@@ -2383,7 +2382,7 @@ namespace obdato
                 }
                 if (Type == parameterType.First)
                 {
-                    obdato.Lib.parameter par = (obdato.Lib.parameter)para[0];
+                    obdato.parameter par = (obdato.parameter)para[0];
                     if (hashDecodeResult.ContainsKey(par.value))
                     {
                         return (string)hashDecodeResult[par.value];
@@ -2398,7 +2397,7 @@ namespace obdato
                     string str = "";
                     for (int i = 0; i < para.Count; i++)
                     {
-                        obdato.Lib.parameter par = (obdato.Lib.parameter)para[i];
+                        obdato.parameter par = (obdato.parameter)para[i];
                         if (i > 0)
                         {
                             string s;
@@ -2450,7 +2449,7 @@ namespace obdato
                     {
                         string value = (string)ac.hashParameter["dz"];
                         string inputvalue = "";
-                        obdato.Lib.LoadXmlParse.GetControlByName(value, out inputvalue, panel3.Controls);
+                        obdato.LoadXmlParse.GetControlByName(value, out inputvalue, panel3.Controls);
                         if (inputvalue == "")
                         {
                             return value;
@@ -2472,9 +2471,9 @@ namespace obdato
                 }
                 if (Type == parameterType.First)
                 {
-                    obdato.Lib.parameter par = (obdato.Lib.parameter)para[0];
+                    obdato.parameter par = (obdato.parameter)para[0];
                     string value;
-                    obdato.Lib.LoadXmlParse.GetControlByName(par.value, out value, panel3.Controls);
+                    obdato.LoadXmlParse.GetControlByName(par.value, out value, panel3.Controls);
                     return value;
                 }
                 else if (Type == parameterType.All)
@@ -2482,17 +2481,17 @@ namespace obdato
                     string str = "";
                     for (int i = 0; i < para.Count; i++)
                     {
-                        obdato.Lib.parameter par = (obdato.Lib.parameter)para[i];
+                        obdato.parameter par = (obdato.parameter)para[i];
                         if (i > 0)
                         {
                             string value;
-                            obdato.Lib.LoadXmlParse.GetControlByName(par.value, out value, panel3.Controls);
+                            obdato.LoadXmlParse.GetControlByName(par.value, out value, panel3.Controls);
                             str = str + "," + value;
                         }
                         else
                         {
                             string value;
-                            obdato.Lib.LoadXmlParse.GetControlByName(par.value, out value, panel3.Controls);
+                            obdato.LoadXmlParse.GetControlByName(par.value, out value, panel3.Controls);
                             str = value;
                         }
                     }
@@ -2653,7 +2652,7 @@ namespace obdato
                     for (int i = 0; i < key.Count; i++)
                     {
                         string value = "";
-                        LoadXmlParse.GetControlByName(((obdato.Lib.parameter)((System.Collections.ArrayList)hashParameter[key[i]])[0]).value, out value, panel3.Controls);
+                        LoadXmlParse.GetControlByName(((obdato.parameter)((System.Collections.ArrayList)hashParameter[key[i]])[0]).value, out value, panel3.Controls);
                         hashParameter[key[i]] = value;
                     }
                 }
@@ -2661,7 +2660,7 @@ namespace obdato
                 {
                     interfaceid = LoadXmlParse.GetPageData(sender, out hashParameter, panel3.Controls, hashselect);
                 }
-                appinfo appinfo = (obdato.Lib.appinfo)pageclass.hashapp[pageclass.listapp[this.select]];
+                appinfo appinfo = (obdato.appinfo)pageclass.hashapp[pageclass.listapp[this.select]];
                 interfaceinfo intface = (interfaceinfo)appinfo.hashfaceinfo[interfaceid];
                 if (intface.type.Equals("3"))
                 {
@@ -2686,15 +2685,15 @@ namespace obdato
                             {
                                 if (intface.vbItemList[i] is label)
                                 {
-                                    label = (obdato.Lib.label)intface.vbItemList[i];
+                                    label = (obdato.label)intface.vbItemList[i];
                                     if (hashParameter.Contains(label.id))
                                     {
-                                        ((obdato.Lib.label)intface.vbItemList[i]).mc = hashParameter[label.id].ToString();
+                                        ((obdato.label)intface.vbItemList[i]).mc = hashParameter[label.id].ToString();
                                     }
                                 }
                             }
                         }
-                        System.Windows.Forms.MessageBox.Show(obdato.Lib.LoadXmlParse.frmShow(intface.vbItemList));
+                        System.Windows.Forms.MessageBox.Show(obdato.LoadXmlParse.frmShow(intface.vbItemList));
                     }
                     return;
                 }
@@ -2719,7 +2718,7 @@ namespace obdato
                         if (hashValue.Count > 0)
                         {
                             Graphics g = this.CreateGraphics();
-                            obdato.Lib.LoadXmlParse.SetDefValues(hashValue, g, this.Font, panel3.Controls);
+                            obdato.LoadXmlParse.SetDefValues(hashValue, g, this.Font, panel3.Controls);
                         }
                     }
                     return;
@@ -2736,8 +2735,8 @@ namespace obdato
             {
                 string pageid;
 
-                obdato.Lib.action ruleac = null;
-                obdato.Lib.action ac = null;
+                obdato.action ruleac = null;
+                obdato.action ac = null;
                 bool rule = false;
                 System.Collections.Hashtable hashValue = LoadXmlParse.OpenRule(interfaceid, this.Controls, out pageid, strac, ref ruleac, ref rule);
                 if (ruleac != null)
@@ -2756,7 +2755,7 @@ namespace obdato
                 {
                     if (hashValue.Count > 0 || rule)
                     {
-                        obdato.Lib.action _ac = (obdato.Lib.action)ac;
+                        obdato.action _ac = (obdato.action)ac;
 
                         #region 事件处理1
 
@@ -2785,7 +2784,7 @@ namespace obdato
                                         }
                                         if (!interfaceid1.Equals(""))
                                         {
-                                            appinfo appinfo = (obdato.Lib.appinfo)pageclass.hashapp[pageclass.listapp[this.select]];
+                                            appinfo appinfo = (obdato.appinfo)pageclass.hashapp[pageclass.listapp[this.select]];
                                             interfaceinfo intface = (interfaceinfo)appinfo.hashfaceinfo[interfaceid1];
                                             if (intface.type.Equals("3"))
                                             {
@@ -2794,7 +2793,7 @@ namespace obdato
                                             }
                                             else if (intfaceinfo.type.Equals("2"))
                                             {
-                                                System.Windows.Forms.MessageBox.Show(obdato.Lib.LoadXmlParse.frmShow(intfaceinfo.vbItemList));
+                                                System.Windows.Forms.MessageBox.Show(obdato.LoadXmlParse.frmShow(intfaceinfo.vbItemList));
                                                 continue;
                                             }
                                             else
@@ -2816,7 +2815,7 @@ namespace obdato
                                                 System.Collections.ArrayList key = new System.Collections.ArrayList(parameter.Keys);
                                                 for (int j = 0; j < key.Count; j++)
                                                 {
-                                                    hashParameter.Add(key[j], hashValue[((obdato.Lib.parameter)((System.Collections.ArrayList)parameter[key[j]])[0]).value]);
+                                                    hashParameter.Add(key[j], hashValue[((obdato.parameter)((System.Collections.ArrayList)parameter[key[j]])[0]).value]);
                                                 }
                                                 if (!appinfo.ff.Equals(interfaceid1))
                                                 {
@@ -2832,7 +2831,7 @@ namespace obdato
                                                     if (hash_value.Count > 0)
                                                     {
                                                         Graphics g = this.CreateGraphics();
-                                                        obdato.Lib.LoadXmlParse.SetDefValues(hash_value, g, this.Font, panel3.Controls);
+                                                        obdato.LoadXmlParse.SetDefValues(hash_value, g, this.Font, panel3.Controls);
                                                     }
                                                 }
                                                 else
@@ -2841,7 +2840,7 @@ namespace obdato
                                                     if (hashParameter.Count > 0)
                                                     {
                                                         Graphics g = this.CreateGraphics();
-                                                        obdato.Lib.LoadXmlParse.SetDefValues(hashParameter, g, this.Font, panel3.Controls);
+                                                        obdato.LoadXmlParse.SetDefValues(hashParameter, g, this.Font, panel3.Controls);
                                                     }
                                                 }
                                             }
@@ -3125,7 +3124,7 @@ namespace obdato
         {
             try
             {
-                appinfo appinfo = (obdato.Lib.appinfo)pageclass.hashapp[pageclass.appinfoid];
+                appinfo appinfo = (obdato.appinfo)pageclass.hashapp[pageclass.appinfoid];
                 interfaceinfo intface = (interfaceinfo)appinfo.hashfaceinfo[appinfo.ff];
                 CodeHistory ch = new CodeHistory(intface.tc);
                 ch.ShowDialog();
@@ -3158,7 +3157,7 @@ namespace obdato
                             {
                                 if (j >= end * begin && j < end * this.iPageNo)
                                 {
-                                    item item = (obdato.Lib.item)this.listbox.items[j];
+                                    item item = (obdato.item)this.listbox.items[j];
                                     System.Collections.ArrayList columns = item.column;
                                     System.Windows.Forms.ListViewItem lvitem = new System.Windows.Forms.ListViewItem();
                                     for (int k = 0; k < this.listbox.columns.Count; k++)
@@ -3181,9 +3180,9 @@ namespace obdato
                                                     res.Close();
                                                     lvitem.ImageIndex = imgcount++;
                                                 }
-                                                else if (File.Exists(obdato.Lib.pageclass.filepath + "\\" + column.pic))
+                                                else if (File.Exists(obdato.pageclass.filepath + Path.DirectorySeparatorChar + column.pic))
                                                 {
-                                                    Bitmap bmpNew = new System.Drawing.Bitmap(obdato.Lib.pageclass.filepath + "\\" + column.pic);
+                                                    Bitmap bmpNew = new System.Drawing.Bitmap(obdato.pageclass.filepath + Path.DirectorySeparatorChar + column.pic);
                                                     this.imglist.Images.Add(bmpNew);
                                                     lvitem.ImageIndex = imgcount++;
                                                 }
@@ -3231,7 +3230,7 @@ namespace obdato
                             {
                                 if (j < end * this.iPageNo && j >= end * begin)
                                 {
-                                    item item = (obdato.Lib.item)this.listbox.items[j];
+                                    item item = (obdato.item)this.listbox.items[j];
                                     System.Collections.ArrayList columns = item.column;
                                     System.Windows.Forms.ListViewItem lvitem = new System.Windows.Forms.ListViewItem();
                                     for (int k = 0; k < this.listbox.columns.Count; k++)
@@ -3253,9 +3252,9 @@ namespace obdato
                                                     res.Close();
                                                     lvitem.ImageIndex = imgcount++;
                                                 }
-                                                else if (File.Exists(obdato.Lib.pageclass.filepath + "\\" + column.pic))
+                                                else if (File.Exists(obdato.pageclass.filepath + Path.DirectorySeparatorChar + column.pic))
                                                 {
-                                                    Bitmap bmpNew = new System.Drawing.Bitmap(obdato.Lib.pageclass.filepath + "\\" + column.pic);
+                                                    Bitmap bmpNew = new System.Drawing.Bitmap(obdato.pageclass.filepath + Path.DirectorySeparatorChar + column.pic);
                                                     this.imglist.Images.Add(bmpNew);
                                                     lvitem.ImageIndex = imgcount++;
                                                 }
@@ -3285,14 +3284,14 @@ namespace obdato
         {
             string _appid = pageclass.appinfoid;
             string path = pageclass.filepath;
-            obdato.Lib.pageclass.appinfoid = "";
-            this.intface = obdato.Lib.CFileOperation.DownLoadNewXml();
+            obdato.pageclass.appinfoid = "";
+            this.intface = obdato.CFileOperation.DownLoadNewXml();
             frmMain form = new frmMain(this.intface);
             form.ShowDialog();
             form.Dispose();
-            if (obdato.Lib.pageclass.appinfoid.Length == 0)
+            if (obdato.pageclass.appinfoid.Length == 0)
             {
-                obdato.Lib.pageclass.appinfoid = _appid;
+                obdato.pageclass.appinfoid = _appid;
             }
             if (!pageclass.appinfoid.Equals(_appid) || !pageclass.filepath.Equals(path))
             {
@@ -3304,7 +3303,7 @@ namespace obdato
         {
             string _appid = pageclass.appinfoid;
             pageclass.appinfoid = "";
-            interfaceinfo intface = obdato.Lib.CFileOperation.CheckConfigInfo();
+            interfaceinfo intface = obdato.CFileOperation.CheckConfigInfo();
 
             frmMain form = new frmMain(intface);
             form.ShowDialog();
@@ -3335,8 +3334,8 @@ namespace obdato
         private bool CheckUpdate(out string strUrl)
         {
             strUrl = "";
-            obdato.Lib.GetIMEI getIMEI = new GetIMEI();
-            string xmlFileName = "http://update.example/project/MobileBarCode/update.jsp?os=windowsmobile&ot=plain&ver=" + GetIMEI.GetIMEINumber() + "_" + obdato.Lib.pageclass.CurrVersion;
+            obdato.GetIMEI getIMEI = new GetIMEI();
+            string xmlFileName = "http://update.example/project/MobileBarCode/update.jsp?os=windowsmobile&ot=plain&ver=" + GetIMEI.GetIMEINumber() + "_" + obdato.pageclass.CurrVersion;
             HttpWebRequest req = (HttpWebRequest)WebRequest.Create(xmlFileName);
             req.KeepAlive = false;
             try
@@ -3363,7 +3362,7 @@ namespace obdato
 
                 if (exist.Replace("exist=", "").Trim().Equals("1"))
                 {
-                    if (!LastVersion.Replace("lastversion=", "").Equals(obdato.Lib.pageclass.CurrVersion))
+                    if (!LastVersion.Replace("lastversion=", "").Equals(obdato.pageclass.CurrVersion))
                     {
                         if (url.Length > 0)
                         {

@@ -1419,7 +1419,7 @@ namespace obdato
 
                 waveOutGetVolume(0, out nValue);
 
-                string mystr1 = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase) + @"\msg.wav";
+                string mystr1 = CFileOperation.GetCurentProjectDirectory() + System.IO.Path.DirectorySeparatorChar + "msg.wav";
 
                 if (!System.IO.File.Exists(mystr1))
                 {
