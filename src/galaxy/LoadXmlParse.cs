@@ -52,6 +52,7 @@ namespace obdato
             {
                 StreamReader sr = new StreamReader(filename);
                 strxml = sr.ReadToEnd();
+                sr.Close();
                 string imei;
                 if (strxml.StartsWith("IN"))
                 { imei = "YOUR_XML_KEY"; }

@@ -228,6 +228,7 @@ namespace obdato
                 this.loadItemData();
                 if (pageclass.listapp.Count > 0)
                 {
+                    this.select = 0;
                     this.loadAppData(0);
                     if (this.count >= 5)
                     {
