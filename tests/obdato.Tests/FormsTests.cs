@@ -1,44 +1,14 @@
 using System;
 using System.Collections;
 using System.IO;
-using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
+using static obdato.Tests.Ui;
 
 namespace obdato.Tests
 {
     public class FormsTests
     {
-        private static object Call(object o, string name, params object[] args)
-        {
-            return o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
-        }
-
-        private static object Field(object o, string name)
-        {
-            return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-        }
-
-        // Runs act while a timer closes each modal window it opens; gives the last one that is not a message box.
-        private static Form Closing(Action act)
-        {
-            Form seen = null;
-            Timer t = new Timer { Interval = 200 };
-            t.Tick += (s, e) =>
-            {
-                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-                {
-                    if (!f.GetType().Name.Contains("MessageBox")) seen = f;
-                    f.Close();
-                }
-            };
-            t.Start();
-            act();
-            t.Dispose();
-            return seen;
-        }
-
         // The viewer's 保存至我的收藏 line is listed by CodeHistory and reopens the same viewer with the same code.
         private static void CollectedAndReopened(Form viewer, object code, string listed, params string[] props)
         {
