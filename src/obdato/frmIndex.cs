@@ -619,6 +619,7 @@ namespace obdato
                         }
                     }
                     this.menuItemLeft.Text = "退出";
+                    menuItemLeft.Click -= new System.EventHandler(this.frmExit);
                     menuItemLeft.Click += new System.EventHandler(this.frmExit);
 
                     //默认的按钮
@@ -1196,6 +1197,7 @@ namespace obdato
                 {
                     menubutton mb = (menubutton)menu.listlbutton[0];
                     this.menuItemLeft.Text = mb.mc;
+                    menuItemLeft.Click -= new System.EventHandler(this.frmOther);
                     menuItemLeft.Click += new System.EventHandler(this.frmOther);
                     this.hashmenu.Add("left", mb);
                 }

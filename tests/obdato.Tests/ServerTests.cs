@@ -1,9 +1,7 @@
 using System;
-using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using Xunit;
+using static obdato.Tests.Ui;
 
 namespace obdato.Tests
 {
@@ -11,33 +9,8 @@ namespace obdato.Tests
     [Collection("program folder")]
     public class ServerTests : IDisposable
     {
-        private readonly Process server;
-        private readonly IWebProxy proxy = WebRequest.DefaultWebProxy;
-
-        public ServerTests()
-        {
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "stubs/server/server.py")))
-            {
-                dir = Path.GetDirectoryName(dir);
-            }
-            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            ProcessStartInfo start = new ProcessStartInfo("python3", Path.Combine(dir, "stubs/server/server.py") + " " + port);
-            start.UseShellExecute = false;
-            start.RedirectStandardOutput = true;
-            server = Process.Start(start);
-            server.StandardOutput.ReadLine();
-            WebRequest.DefaultWebProxy = new WebProxy("http://localhost:" + port + "/");
-        }
-
         public void Dispose()
         {
-            server.Kill();
-            server.Dispose();
-            WebRequest.DefaultWebProxy = proxy;
             string company = CFileOperation.GetCurentProjectDirectory() + Path.DirectorySeparatorChar + "Company";
             if (Directory.Exists(company))
             {
@@ -46,7 +19,7 @@ namespace obdato.Tests
         }
 
         /// <summary>Picks the first company of the list as the company chooser does; the links carry imei.</summary>
-        private static CDownloadInfo Download(string imei)
+        internal static CDownloadInfo Download(string imei)
         {
             string dz = (string)((btn)CFileOperation.DownLoadNewXml().vbItemList[1]).ac.hashParameter["dz"];
             string xml = LoadXmlParse.GetHttpXml(dz, "<obdato_clist_app><m>" + imei + "</m><dz>" + dz + "</dz></obdato_clist_app>");
@@ -59,38 +32,47 @@ namespace obdato.Tests
         [Fact]
         public void CompanyListShowsTheSampleCompanies()
         {
-            interfaceinfo list = CFileOperation.DownLoadNewXml();
+            WithServer(() =>
+            {
+                interfaceinfo list = CFileOperation.DownLoadNewXml();
 
-            Assert.Equal(4, list.vbItemList.Count);
-            Assert.Equal("SunnyMart", ((label)list.vbItemList[0]).mc);
-            Assert.Equal("GreenTea", ((label)list.vbItemList[2]).mc);
-            Assert.Equal("1", ((btn)list.vbItemList[3]).ac.id);
+                Assert.Equal(4, list.vbItemList.Count);
+                Assert.Equal("SunnyMart", ((label)list.vbItemList[0]).mc);
+                Assert.Equal("GreenTea", ((label)list.vbItemList[2]).mc);
+                Assert.Equal("1", ((btn)list.vbItemList[3]).ac.id);
+            });
         }
 
         [Fact]
         public void DownloadedCompanyDecodesIntoItsApps()
         {
-            CDownloadInfo info = Download(GetIMEI.GetIMEINumber());
-            CFileOperation.DownloadFileList(info);
-            pageclass.filepath = CFileOperation.ReturnFilePath(info);
-            pageclass.hashapp.Clear();
-            pageclass.listapp.Clear();
+            WithServer(() =>
+            {
+                CDownloadInfo info = Download(GetIMEI.GetIMEINumber());
+                CFileOperation.DownloadFileList(info);
+                pageclass.filepath = CFileOperation.ReturnFilePath(info);
+                pageclass.hashapp.Clear();
+                pageclass.listapp.Clear();
 
-            LoadXmlParse.loadXmlData();
+                LoadXmlParse.loadXmlData();
 
-            Assert.Equal(new object[] { "member", "points" }, pageclass.listapp.ToArray());
-            Assert.True(CFileOperation.CheckConfigFile(pageclass.filepath));
-            pageclass.hashapp.Clear();
-            pageclass.listapp.Clear();
+                Assert.Equal(new object[] { "member", "points" }, pageclass.listapp.ToArray());
+                Assert.True(CFileOperation.CheckConfigFile(pageclass.filepath));
+                pageclass.hashapp.Clear();
+                pageclass.listapp.Clear();
+            });
         }
 
         [Fact]
         public void MainXmlSentForAnotherImeiDoesNotDecode()
         {
-            CDownloadInfo info = Download("t9bxQIzC1gXzpMKAMgMtF");
+            WithServer(() =>
+            {
+                CDownloadInfo info = Download("t9bxQIzC1gXzpMKAMgMtF");
 
-            Assert.ThrowsAny<Exception>(() => CFileOperation.DownloadFileList(info));
-            Assert.False(File.Exists(CFileOperation.ReturnFilePath(info) + Path.DirectorySeparatorChar + "main.xml"));
+                Assert.ThrowsAny<Exception>(() => CFileOperation.DownloadFileList(info));
+                Assert.False(File.Exists(CFileOperation.ReturnFilePath(info) + Path.DirectorySeparatorChar + "main.xml"));
+            });
         }
     }
 }

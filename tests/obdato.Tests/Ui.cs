@@ -65,6 +65,7 @@ namespace obdato.Tests
             try
             {
                 server.StandardOutput.ReadLine();
+                server.BeginErrorReadLine();
                 WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + port);
                 act();
             }

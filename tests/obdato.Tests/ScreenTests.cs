@@ -1,0 +1,188 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+using static obdato.Tests.Ui;
+
+namespace obdato.Tests
+{
+    /// <summary>The screens of the sample company SunnyMart (stubs/server, c1001) as a user reaches them. A screen opened
+    /// as a dialog is driven, once Closing has closed it, through the handlers its controls call.</summary>
+    [Collection("program folder")]
+    public class ScreenTests : IDisposable
+    {
+        public void Dispose()
+        {
+            string company = CFileOperation.GetCurentProjectDirectory() + Path.DirectorySeparatorChar + "Company";
+            if (Directory.Exists(company))
+            {
+                Directory.Delete(company, true);
+            }
+            pageclass.hashapp.Clear();
+            pageclass.listapp.Clear();
+        }
+
+        /// <summary>SunnyMart downloaded from the server stand-in, then started as a later start does (main.xml read,
+        /// the app bar and the first app's home drawn); act is given the main screen.</summary>
+        private static void Started(Action<frmIndex> act)
+        {
+            WithServer(() => InNewFolder(() =>
+            {
+                CDownloadInfo info = ServerTests.Download(GetIMEI.GetIMEINumber());
+                CFileOperation.DownloadFileList(info);
+                pageclass.filepath = CFileOperation.ReturnFilePath(info);
+                frmIndex index = new frmIndex(new interfaceinfo("1"));
+                index.Show();
+                try
+                {
+                    act(index);
+                }
+                finally
+                {
+                    index.Close();
+                }
+            }));
+        }
+
+        private static IEnumerable<Control> All(Control c)
+        {
+            return c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
+        }
+
+        /// <summary>The control drawn for the main.xml element with this id (its __Tag).</summary>
+        private static T Drawn<T>(Control form, string id) where T : Control
+        {
+            return All(form).OfType<T>().First(c => (string)typeof(T).GetProperty("__Tag").GetValue(c) == id);
+        }
+
+        private static MenuItem Menu(Form form, string text)
+        {
+            return form.Menu.MenuItems.Cast<MenuItem>().SelectMany(m => m.MenuItems.Cast<MenuItem>()).First(m => m.Text == text);
+        }
+
+        /// <summary>The app bar's next icon slides that app to the middle and shows its home.</summary>
+        [Fact]
+        public void AppBarIconShowsTheNextAppsHome()
+        {
+            Started(index =>
+            {
+                index.picClick(All(index).OfType<_PictureBox>().First(p => p.__Name == "p1"), EventArgs.Empty);
+                for (DateTime end = DateTime.Now.AddSeconds(5); pageclass.appinfoid != "points" && DateTime.Now < end; Thread.Sleep(10))
+                {
+                    Application.DoEvents();
+                }
+
+                Assert.Equal("保温杯", Drawn<_ListView>(index, "plist").Items[0].Text);
+            });
+        }
+
+        /// <summary>本周特价 (action 2) opens the list; the item picked on its page 2 opens its detail with its values.</summary>
+        [Fact]
+        public void ListItemOfPageTwoOpensItsDetail()
+        {
+            Started(index =>
+            {
+                frmMain screen = (frmMain)Closing(() => Drawn<_Button>(index, "b_goods").PerformClick());
+                Menu(screen, "下一页").PerformClick();
+                _ListView list = Drawn<_ListView>(screen, "glist");
+                list.Items[1].Focused = true;
+                screen.listView_KeyDown(list, new KeyEventArgs(Keys.Return));
+
+                Assert.Equal("大米", Drawn<_Label>(screen, "d_name").Text);
+                Assert.Equal("29.00", Drawn<_Label>(screen, "d_price").Text);
+            });
+        }
+
+        /// <summary>查询积分 (action 1): a card number that breaks the edit's checkrules is refused with its err, a right one
+        /// is posted to the gateway and its answer is shown.</summary>
+        [Fact]
+        public void RemoteScreenRefusesABadFieldAndShowsTheAnswer()
+        {
+            Started(index =>
+            {
+                Drawn<_TextBox>(index, "card").Text = "1234567";
+                Assert.Null(Closing(() => Drawn<_Button>(index, "b_query").PerformClick()));
+                Assert.Equal(new[] { "会员卡号须为8位数字\r\n" }, Said);
+
+                Drawn<_TextBox>(index, "card").Text = "12345678";
+                Form screen = Closing(() => Drawn<_Button>(index, "b_query").PerformClick());
+
+                Assert.Contains("会员卡号：12345678", All(screen).OfType<_Label>().Select(l => l.Text));
+            });
+        }
+
+        /// <summary>扫码下单 (a type-3 interface): the code seen passes the app's rule, whose action shows its split fields.</summary>
+        [Fact]
+        public void RuleScanSplitsTheCodeIntoTheRulesScreen()
+        {
+            Started(index =>
+            {
+                Scan("ORD1001;3");
+                Form screen = Closing(() => Drawn<_Button>(index, "b_order").PerformClick(), typeof(FormCodeIdentify));
+
+                Assert.Equal("ORD1001", Drawn<_Label>(screen, "n_no").Text);
+                Assert.Equal("3", Drawn<_Label>(screen, "n_qty").Text);
+            });
+        }
+
+        /// <summary>联系我们: 发短信 (action 17) sends the screen's SM/TXT values, 存为名片 (16) saves each field in its place.</summary>
+        [Fact]
+        public void ContactScreenSendsSmsAndSavesTheContact()
+        {
+            Started(index =>
+            {
+                frmMain screen = (frmMain)Closing(() => Drawn<_Button>(index, "b_contact").PerformClick());
+                screen.frmOther(All(screen).OfType<_Button>().First(b => b.Text == "发短信"), EventArgs.Empty);
+                screen.frmOther(All(screen).OfType<_Button>().First(b => b.Text == "存为名片"), EventArgs.Empty);
+
+                Assert.Equal(new[]
+                {
+                    "sms\t13800138000\t我想咨询会员积分",
+                    "contact\tFirstName=王经理\tFileAs=王经理\tDepartment=会员部\tJobTitle=客服经理\tHomeTelephoneNumber=01088886666\t" +
+                    "MobileTelephoneNumber=13800138000\tCompanyName=阳光超市\tHomeAddressStreet=阳光路1号\tHomeFaxNumber=01088886667\t" +
+                    "Email1Address=vip@sunnymart.example\tIM1Address=http://www.sunnymart.example\tHomeAddressPostalCode=100020",
+                }, File.ReadAllLines("device.log"));
+            });
+        }
+
+        /// <summary>关于 shows the program's title and version.</summary>
+        [Fact]
+        public void AboutShowsTitleAndVersion()
+        {
+            Started(index =>
+            {
+                Form about = Closing(() => Menu(index, "关于").PerformClick());
+
+                Assert.Equal(new[] { pageclass.titleText, "版本: " + pageclass.CurrVersion },
+                    new[] { ((Label)Field(about, "lbl_TITLE")).Text, ((Label)Field(about, "lbl_VERSION")).Text });
+            });
+        }
+
+        /// <summary>在线升级: a newer version opens the browser at its address (with ver=); the newest says so.</summary>
+        [Fact]
+        public void UpgradeOpensTheNewerVersionElseSaysItIsTheNewest()
+        {
+            Started(index =>
+            {
+                Closing(() => Menu(index, "在线升级").PerformClick());
+                Assert.Equal(new[] { "browser\thttp://update.example/project/MobileBarCode/obdato_3.1.cab?ver=" + GetIMEI.GetIMEINumber() },
+                    File.ReadAllLines("device.log"));
+
+                string version = pageclass.CurrVersion;
+                pageclass.CurrVersion = "3.1";
+                try
+                {
+                    Closing(() => Menu(index, "在线升级").PerformClick());
+                }
+                finally
+                {
+                    pageclass.CurrVersion = version;
+                }
+                Assert.Equal(new[] { "已经是最新版本" }, Said);
+            });
+        }
+    }
+}
