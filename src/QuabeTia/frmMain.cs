@@ -362,6 +362,7 @@ namespace obdato
                             break;
                          case "edit":
                             edit ed=(edit)controlList[i];
+                            int hh = ed.hh;
                             if (ed.ilabel != null)
                             {
                                 bool haschange = false;
@@ -397,6 +398,7 @@ namespace obdato
                                 this.panel3.Controls.Add(ll2);
                             }
                             _TextBox t=findex.seteditcontrol(ed);
+                            ed.hh = hh;
                 
                             this.findex.iindex++;
                             t.GotFocus += new EventHandler(frmIndex_GotFocus);
@@ -1409,7 +1411,7 @@ namespace obdato
                 }
                 else if (ff.type.Equals("3"))
                 {
-                    frmOpenrule(faceid, ff, intfaceinfoxml.ac);
+                    frmOpenrule(faceid, ff, ff.ac);
                 }
                 else
                 {
@@ -1526,7 +1528,7 @@ namespace obdato
                                                         obdato.frmMain f = new frmMain(faceid, tempHt);
                                                         f.ShowDialog();
                                                         f.Dispose();
-                                                        loadAppData(pageclass.appinfoid);
+                                                        loadAppData(this.interfaceid);
                                                     }
 
                                                 }

@@ -1419,7 +1419,7 @@ namespace obdato
                                 }
                                 else
                                 {
-                                    return "";
+                                    continue;
                                 }
                             }
                         }

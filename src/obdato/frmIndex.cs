@@ -409,6 +409,7 @@ namespace obdato
                                 break;
                             case "edit":
                                 obdato.edit edit = (obdato.edit)listface[i];
+                                int hh = edit.hh;
                                 if (edit.ilabel != null)
                                 {
                                     bool blLabel = false;
@@ -445,6 +446,7 @@ namespace obdato
                                 }
 
                                 _TextBox txt = seteditcontrol(edit);
+                                edit.hh = hh;
                                 txt.__TabIndex = this.panel3.Controls.Count;
                                 this.tabindex++;
                                 this.tabcount++;

@@ -128,6 +128,45 @@ namespace obdato.Tests
             });
         }
 
+        /// <summary>A second-level screen (order) opening type-3 interfaces: 扫一扫 runs the scan screen's own action 10 (the code's
+        /// viewer, the scan log); after 再扫一件's rule scan the screen is drawn again and still posts 提交订单.</summary>
+        [Fact]
+        public void SecondLevelScreenScansAndStillPosts()
+        {
+            Started(index =>
+            {
+                frmMain order = new frmMain("order", new System.Collections.Hashtable());
+                Scan("MRMAIL:TO:li@a.cn;SUB:会议通知;TXT:明天九点开会;", "6901234567892");
+                Form viewer = Closing(() => order.frmOther(All(order).OfType<_Button>().First(b => b.Text == "扫一扫"), EventArgs.Empty), typeof(FormCodeIdentify));
+                Assert.IsType<QRCodeMail>(viewer);
+                Assert.Equal(new[] { "5TO:li@a.cn;SUB:会议通知;TXT:明天九点开会;", "0EANCODE:6901234567892;" }, File.ReadAllLines(GetFilePath.CODELOG_FILE_NAME));
+
+                Scan("ORD1002;1");
+                Closing(() => order.frmOther(All(order).OfType<_Button>().First(b => b.Text == "再扫一件"), EventArgs.Empty), typeof(FormCodeIdentify));
+                Drawn<_TextBox>(order, "n_addr").Text = "阳光路2号";
+                order.frmOther(All(order).OfType<_Button>().First(b => b.Text == "提交订单"), EventArgs.Empty);
+
+                Assert.Contains("送货地址：阳光路2号", All(order).OfType<_Label>().Select(l => l.Text));
+            });
+        }
+
+        /// <summary>退出 from a dialog over the main screen thanks the user, then ends the dialog's loop and releases the main
+        /// screen, on which Program.Main ends the process.</summary>
+        [Fact]
+        public void ExitFromADialogThanksAndReleasesTheMainScreen()
+        {
+            Started(index =>
+            {
+                System.Windows.Forms.Timer exit = new System.Windows.Forms.Timer { Interval = 500 };
+                exit.Tick += (s, e) => { exit.Dispose(); Menu(Application.OpenForms.OfType<frmMain>().Single(), "退出").PerformClick(); };
+                exit.Start();
+                Closing(() => Drawn<_Button>(index, "b_goods").PerformClick(), typeof(frmMain));
+
+                Assert.Equal(new[] { "感谢使用moin！\r\nhttp://www.obdato.example" }, Said);
+                Assert.True(index.IsDisposed);
+            });
+        }
+
         /// <summary>联系我们: 发短信 (action 17) sends the screen's SM/TXT values, 存为名片 (16) saves each field in its place.</summary>
         [Fact]
         public void ContactScreenSendsSmsAndSavesTheContact()

@@ -57,8 +57,9 @@ namespace obdato.Tests
             Assert.True(File.Exists(path + Path.DirectorySeparatorChar + "download.xml"));
         }
 
+        /// <summary>A list that the user did not touch does not end the search for the fields after it.</summary>
         [Fact]
-        public void ControlsAreFoundByTagAndCheckedRadioButtonByName()
+        public void ControlsAreFoundByTagAndCheckedRadioButtonByNamePastAnUntouchedList()
         {
             Panel panel = new Panel();
             _TextBox text = new _TextBox();
@@ -70,6 +71,7 @@ namespace obdato.Tests
             _RadioButton female = new _RadioButton();
             female.__Name = "sex";
             female.Text = "女";
+            panel.Controls.Add(new _ListView());
             panel.Controls.Add(text);
             panel.Controls.Add(male);
             panel.Controls.Add(female);
