@@ -674,6 +674,7 @@ namespace obdato
                 }
                 catch
                 {
+                    MessageBox.Show("文件加载失败");
                 }
 
             }
@@ -1043,6 +1044,7 @@ namespace obdato
                 {
                     if (ReplaceValue.conCount())
                     {
+                        StringBuilder sb = new StringBuilder(logs[pan_CODELOG.FocusedItem.Index].ToString());
                         StreamWriter sw = null;
                         if (System.IO.File.Exists(GetFilePath.COLLECTION_FILE_NAME))
                         {
@@ -1053,7 +1055,6 @@ namespace obdato
                             sw = System.IO.File.CreateText(GetFilePath.COLLECTION_FILE_NAME);
                         }
 
-                        StringBuilder sb = new StringBuilder(logs[pan_CODELOG.FocusedItem.Index].ToString());
                         sw.WriteLine(sb.ToString());
                         MessageBox.Show("保存收藏成功！");
                         sw.Close();
@@ -1087,10 +1088,10 @@ namespace obdato
                     if (stype == true)
                     {
                         text = GetFilePath.CODELOG_FILE_NAME;
+                        int selectCount = this.pan_CODELOG.FocusedItem.Index;
                         StreamWriter sw = System.IO.File.CreateText(text);
                         pan_CODELOG.Controls.Clear();
 
-                        int selectCount = this.pan_CODELOG.FocusedItem.Index;
                         for (int i = logs.Count - 1; i >= 0; i--)
                         {
                             if (i != selectCount)
@@ -1114,10 +1115,10 @@ namespace obdato
                     if (ltype == true)
                     {
                         text = GetFilePath.COLLECTION_FILE_NAME;
+                        int selectCount = this.pan_CODELOG.FocusedItem.Index;
                         StreamWriter sw = System.IO.File.CreateText(text);
                         pan_CODELOG.Controls.Clear();
 
-                        int selectCount = this.pan_CODELOG.FocusedItem.Index;
                         for (int i = codes.Count - 1; i >= 0; i--)
                         {
                             if (i != selectCount)
@@ -1253,7 +1254,10 @@ namespace obdato
 
                 frmCIden.Dispose();
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
         }
         //每个条码实际信息的描述区
         private void ShowInfo(QRCode qrCode)

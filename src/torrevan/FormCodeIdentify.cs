@@ -384,7 +384,7 @@ namespace obdato
             }
             else if (strResult.StartsWith("DX:") || strResult.StartsWith("MR*DX:"))
             {
-                if(!strResult.Substring(3).Equals("SS.VOTE.A.20070115")&&!strResult.Substring(6).Equals("SS.VOTE.A.20070115"))
+                if(!strResult.Substring(strResult.IndexOf(':')+1).Equals("SS.VOTE.A.20070115"))
                 {
                     this.isRealy = true;
                     return null;
@@ -441,17 +441,23 @@ namespace obdato
 
                                 
 
-                                if (strResult.Length > 11)
+                                try
                                 {
+                                    if (strResult.Length > 11)
+                                    {
 
-                                    //由于新的数据结构为 MR*FT:{...}, 所以系统截取数据方式：去掉前11位以及最后两位
-                                    string strDecode = strResult.Substring(11, strResult.Length - 13);
-                                    messSb.Append("SY:").Append(ReplaceValue.replaceValue(strDecode));
+                                        //由于新的数据结构为 MR*FT:{...}, 所以系统截取数据方式：去掉前11位以及最后两位
+                                        string strDecode = strResult.Substring(11, strResult.Length - 13);
+                                        messSb.Append("SY:").Append(ReplaceValue.replaceValue(strDecode));
 
-                                    sw.WriteLine(messSb.ToString());
+                                        sw.WriteLine(messSb.ToString());
 
+                                    }
                                 }
-                                sw.Close();
+                                finally
+                                {
+                                    sw.Close();
+                                }
                             }
 
                         }
@@ -486,9 +492,9 @@ namespace obdato
 
                 }
 
-                strResult = strResult.Substring(2);
+                strResult = strResult.Substring(Math.Min(2, strResult.Length));
 
-                if (strResult.StartsWith("AD:") || strResult.Substring(1).StartsWith("AD:"))
+                if (strResult.StartsWith("AD:") || (strResult.Length > 0 && strResult.Substring(1).StartsWith("AD:")))
                 {
 
                     if (strResult.StartsWith("AD:"))
@@ -994,7 +1000,7 @@ namespace obdato
             }
             for (int i = 0; i < this.mainMenu1.MenuItems.Count; i++)
             {
-                if (this.mainMenu1.MenuItems[i].Text.Equals("选项"))
+                if (this.mainMenu1.MenuItems[i].Text.Equals("选项") && this.menuItemRight.Text.Equals("选项"))
                 {
                     this.mainMenu1.MenuItems.Remove(this.mainMenu1.MenuItems[i]);
                     this.mainMenu1.MenuItems.Add(this.menuItemRight);
@@ -1067,7 +1073,9 @@ namespace obdato
 			}
 			else
 			{
-				ZoomDisplay(AppSet.ZoomValue);
+				iCurrentStep=AppSet.ZoomValue;
+				ZoomDisplay(iCurrentStep);
+				ChangeRoom(iCurrentStep);
 			}
 
             if (this.ThisInterface.sb == "0")
@@ -1151,6 +1159,9 @@ namespace obdato
                                 //判断日志文件中的数量
                                 if (ReplaceValue.logCount())
                                 {
+                                    //合并日志文件内容
+                                    StringBuilder messSb = new StringBuilder();
+                                    messSb.Append("FW:").Append(ReplaceValue.replaceValue( sCodeInfo.Substring(6,sCodeInfo.Length-8) ) );
                                     //创建日志文件
                                     StreamWriter sw;
                                     if (System.IO.File.Exists(GetFilePath.CODELOG_FILE_NAME))
@@ -1163,9 +1174,6 @@ namespace obdato
                                         //新建日志文件
                                         sw = System.IO.File.CreateText(GetFilePath.CODELOG_FILE_NAME);
                                     }
-                                    //合并日志文件内容
-                                    StringBuilder messSb = new StringBuilder();
-                                    messSb.Append("FW:").Append(ReplaceValue.replaceValue( sCodeInfo.Substring(6,sCodeInfo.Length-8) ) );
                                     //保存日志文件
                                     sw.WriteLine(messSb.ToString());
                                     sw.Close();

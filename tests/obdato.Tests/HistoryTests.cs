@@ -36,5 +36,26 @@ namespace obdato.Tests
                 Assert.Equal("", File.ReadAllText(GetFilePath.COLLECTION_FILE_NAME));
             });
         }
+
+        [Fact]
+        public void DeleteWithNoFocusedItemKeepsLogAndCollection()
+        {
+            InNewFolder(() =>
+            {
+                File.WriteAllLines(GetFilePath.CODELOG_FILE_NAME, new[] { "4SM:13800000001;TXT:一;", "4SM:13800000002;TXT:二;" });
+                File.WriteAllLines(GetFilePath.COLLECTION_FILE_NAME, new[] { "U示例:http://wap.vendor.example;" });
+                CodeHistory history = new CodeHistory("");
+
+                Call(history, "GetCodeLog");
+                Call(history, "pan_CODELOG_SelectedIndexChanged", null, EventArgs.Empty);
+                Closing(() => Call(history, "menuDELETE_Click", null, EventArgs.Empty));
+                Call(history, "btn_COLLECTION_Click", null, EventArgs.Empty);
+                Call(history, "pan_CODELOG_SelectedIndexChanged", null, EventArgs.Empty);
+                Closing(() => Call(history, "menuDELETE_Click", null, EventArgs.Empty));
+
+                Assert.Equal(2, File.ReadAllLines(GetFilePath.CODELOG_FILE_NAME).Length);
+                Assert.Single(File.ReadAllLines(GetFilePath.COLLECTION_FILE_NAME));
+            });
+        }
     }
 }
