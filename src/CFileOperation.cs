@@ -166,7 +166,7 @@ namespace obdato
             }
             if (!IsProjectExistSubDir(ConfigSubDirName))
             {
-                CreateProjectSubDirectory(ThisDownloadInfo.CompanyName);
+                CreateProjectSubDirectory(ConfigSubDirName);
             }
             if (!IsProjectExistSubDir(ConfigSubDirName + Path.DirectorySeparatorChar + ThisDownloadInfo.CompanyName))
             {
@@ -247,7 +247,7 @@ namespace obdato
             }
             if (!IsProjectExistSubDir(ConfigSubDirName))
             {
-                CreateProjectSubDirectory(ThisDownloadInfo.CompanyName);
+                CreateProjectSubDirectory(ConfigSubDirName);
             }
             if (!IsProjectExistSubDir(ConfigSubDirName + Path.DirectorySeparatorChar + ThisDownloadInfo.CompanyName))
             {

@@ -191,9 +191,13 @@ namespace obdato
 		/// <returns></returns>
 		private bool DivideString(string chkString, CheckRule MyCheckRule)
 		{
+			if (chkString.Length < MyCheckRule.HeadString.Length + MyCheckRule.EndString.Length)
+			{
+				return false;
+			}
 			string shortString = chkString.Substring(MyCheckRule.HeadString.Length, chkString.Length - MyCheckRule.HeadString.Length - MyCheckRule.EndString.Length);
 			ArrayList subArrayList = new ArrayList();
-			if (shortString.IndexOf(MyCheckRule.DivideString) == -1)
+			if (MyCheckRule.DivideString.Length == 0 || shortString.IndexOf(MyCheckRule.DivideString) == -1)
 			{
 				string[] subString = new string[1];
 				subString[0] = shortString;
@@ -201,12 +205,12 @@ namespace obdato
 				return true;
 			}
 
-			string[] arraySubString = shortString.Split(MyCheckRule.DivideString.ToCharArray());
+			string[] arraySubString = shortString.Split(new string[] { MyCheckRule.DivideString }, StringSplitOptions.None);
 			for (int i = 0; i < arraySubString.Length; i++)
 			{
 				string tmpString = arraySubString[i];
 
-				if (tmpString.EndsWith(ConvertStr))
+				if (tmpString.EndsWith(ConvertStr) && i + 1 < arraySubString.Length)
 				{
 					tmpString = tmpString.Substring(0, tmpString.Length - ConvertStr.Length);
 					tmpString = tmpString + MyCheckRule.DivideString + arraySubString[i+1];

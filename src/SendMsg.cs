@@ -34,15 +34,16 @@ namespace obdato
             request1.Method = "POST";
             // POST请求的内容长度为字节数组的长度
             request1.ContentLength = data1.Length;
-            // 打开请求的输入流。准备通过输入流发送Post请求的数据
-            Stream outstream = request1.GetRequestStream();
-            outstream.Write(data1, 0, data1.Length);
-            outstream.Close();
-            // 使用HttpWebRequest的GetResponse方法获取HttpWebResponse对象
-            request1.KeepAlive = false;
 
             try
             {
+                // 打开请求的输入流。准备通过输入流发送Post请求的数据
+                Stream outstream = request1.GetRequestStream();
+                outstream.Write(data1, 0, data1.Length);
+                outstream.Close();
+                // 使用HttpWebRequest的GetResponse方法获取HttpWebResponse对象
+                request1.KeepAlive = false;
+
                 HttpWebResponse response1 = (HttpWebResponse)request1.GetResponse();
                 Encoding myEncoding = System.Text.Encoding.UTF8;
 

@@ -81,7 +81,7 @@ namespace obdato
                 byte[] buffH = new byte[f.Length];
                 BinaryReader srh = new BinaryReader(File.OpenRead(strFullPathFileName));
                 buffH = srh.ReadBytes(Convert.ToInt32(f.Length));
-                byte[] buff = new byte[f.Length - iDelH];
+                byte[] buff = new byte[Math.Max(0, f.Length - iDelH)];
                 for (int i = 0; i < buffH.Length; i++)
                 {
                     if (i >= iDelH)
@@ -258,10 +258,9 @@ namespace obdato
                     }
                 }
                 byte[] buffer = GZIP.inflate(tmpTotalBuffArray);
-                string strxml = CXMLParse.ConverByteToString(buffer, buffer.Length);
 
-                StreamWriter sw = new StreamWriter(strTargetPath);
-                sw.Write(strxml);       //写XmlFile
+                BinaryWriter sw = new BinaryWriter(System.IO.File.Create(strTargetPath));
+                sw.Write(buffer);       //写文件
                 sw.Close();
                 response.Close();
                 respStream.Close();

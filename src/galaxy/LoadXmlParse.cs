@@ -77,6 +77,7 @@ namespace obdato
                 {
                     MessageBox.Show("XML文件书写不正确");
                     Application.Exit();
+                    return;
                 }
                 XmlNodeList nodelistxml = xmldoc.GetElementsByTagName("config").Item(0).ChildNodes;
                 XmlNode xnode;
@@ -947,16 +948,16 @@ namespace obdato
                 {
                     case "line":
                         mycombobox.LineWidth = node.InnerText.Trim();
-                        mycombobox.LineColor = xmlnode.Attributes["c1"] == null ? null : xmlnode.Attributes["c1"].Value;
+                        mycombobox.LineColor = node.Attributes["c1"] == null ? null : node.Attributes["c1"].Value;
                         break;
                     case "fline":
                         mycombobox.FocusedLineWidth = node.InnerText.Trim();
-                        mycombobox.FocusedLineColor = xmlnode.Attributes["c1"] == null ? null : xmlnode.Attributes["c1"].Value;
+                        mycombobox.FocusedLineColor = node.Attributes["c1"] == null ? null : node.Attributes["c1"].Value;
                         break;
                     case "opt":
                         ComboBoxContent cbc = new ComboBoxContent();
                         cbc.strValue = node.InnerText.Trim();
-                        cbc.strID = xmlnode.Attributes["id"] == null ? null : xmlnode.Attributes["id"].Value.ToLower();
+                        cbc.strID = node.Attributes["id"] == null ? null : node.Attributes["id"].Value.ToLower();
                         mycombobox.listComboBoxContent.Add(cbc);
 
                         break;
@@ -1197,7 +1198,7 @@ namespace obdato
                             if (lbl.up == 1)
                             {
                                 lblControl = (_Label)GetControlByName(lbl.id, out brValue, control);
-                                brPostData = brPostData + "<" + lbl.id + ">" + brValue + "</" + lbl.id + ">";
+                                brPostData = brPostData + "<" + lbl.id + ">" + XmlText(brValue) + "</" + lbl.id + ">";
                             }
                             break;
                         case "btn":
@@ -1206,7 +1207,7 @@ namespace obdato
                             if (bt.up == 1)
                             {
                                 btnControl = (_Button)GetControlByName(bt.id, out brValue, control);
-                                brPostData = brPostData + "<" + bt.id + ">" + brValue + "</" + bt.id + ">";
+                                brPostData = brPostData + "<" + bt.id + ">" + XmlText(brValue) + "</" + bt.id + ">";
                             }
                             break;
                         case "link":
@@ -1215,7 +1216,7 @@ namespace obdato
                             if (lk.up == 1)
                             {
                                 linkControl = (_LinkLabel)GetControlByName(lk.id, out brValue, control);
-                                brPostData = brPostData + "<" + lk.id + ">" + brValue + "</" + lk.id + ">";
+                                brPostData = brPostData + "<" + lk.id + ">" + XmlText(brValue) + "</" + lk.id + ">";
                             }
                             break;
                         case "edit":
@@ -1246,7 +1247,7 @@ namespace obdato
                                         bl = false;
                                     }
                                 }
-                                brPostData = brPostData + "<" + ed.id + ">" + brValue + "</" + ed.id + ">";
+                                brPostData = brPostData + "<" + ed.id + ">" + XmlText(brValue) + "</" + ed.id + ">";
                             }
                             break;
                         case "rbtn":
@@ -1261,7 +1262,7 @@ namespace obdato
                                     {
                                         if (rbtnControl.Checked)
                                         {
-                                            brPostData = brPostData + "<" + rbt.id + ">" + brValue + "</" + rbt.id + ">";  
+                                            brPostData = brPostData + "<" + rbt.id + ">" + XmlText(brValue) + "</" + rbt.id + ">";  
                                         }
                                     }
                                 }
@@ -1275,7 +1276,7 @@ namespace obdato
                                 checkboxControl = (_CheckBox)GetControlByName(cbt.id, out brValue, control);
                                 if (checkboxControl.Checked)
                                 {
-                                    brPostData = brPostData + "<" + cbt.id + ">" + brValue + "</" + cbt.id + ">";
+                                    brPostData = brPostData + "<" + cbt.id + ">" + XmlText(brValue) + "</" + cbt.id + ">";
                                 }
                             }
                             break;
@@ -1292,7 +1293,7 @@ namespace obdato
                                     for (int k = 0; k < Item.column.Count; k++)
                                     {
                                         column c = (column)Item.column[k];
-                                        brPostData = brPostData + "<" + c.id + ">" + c.mc + "</" + c.id + ">";
+                                        brPostData = brPostData + "<" + c.id + ">" + XmlText(c.mc) + "</" + c.id + ">";
                                     }
 
                                     brPostData = brPostData + "</" + Item.id + "></" + lbox.id + ">";
@@ -1314,6 +1315,13 @@ namespace obdato
             return brPostData;
         }
 
+        /// <summary>
+        /// 转义提交到XML中的文本
+        /// </summary>
+        private static string XmlText(string value)
+        {
+            return value.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;");
+        }
         
 
         /// <summary>
@@ -1441,7 +1449,7 @@ namespace obdato
             else
             {
                 value = "";
-                return "";
+                return null;
             }
         }
         /// <summary>
@@ -1799,6 +1807,8 @@ namespace obdato
                             }
                         }
                     }
+                    bMenuReturn = formCodeIdentify.bMenuReturn;
+                    formCodeIdentify.Dispose();
                 }
             }
             else
@@ -2367,7 +2377,7 @@ namespace obdato
                         #endregion
 
                         #region 发送短信验证界面合法性
-                        string data = "<Table><ControlData><control><action>ValidateInterface</action><barcode>" + fw.FWCODE + "</barcode><ver>" + GetIMEI.GetIMEINumber() + "</ver><operflag></operflag></control></ControlData></Table>";
+                        string data = "<Table><ControlData><control><action>ValidateInterface</action><barcode>" + XmlText(fw.FWCODE) + "</barcode><ver>" + GetIMEI.GetIMEINumber() + "</ver><operflag></operflag></control></ControlData></Table>";
                         bool flag = SendMsg.CheckUpdate(data, out sendMessage);
                         if (!flag)
                         { return; }

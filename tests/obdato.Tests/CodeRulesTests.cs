@@ -50,5 +50,18 @@ namespace obdato.Tests
             Assert.False(check.Check("CD12x*ab#", Rule(), out head));
             Assert.False(check.Check("CD123*ab*cd#", Rule(), out head));
         }
+
+        [Fact]
+        public void NoDivideStringKeepsOneFieldAndATrailingEscapeStays()
+        {
+            CheckRule rule = new CheckRule();
+            rule.AddRule("^[0-9 ]+$");
+            RegularCheck check = new RegularCheck();
+            string head;
+            Assert.True(check.Check("12 34", rule, out head));
+            Assert.Equal(new[] { "12 34" }, check.SubString);
+
+            Assert.False(check.Check("CD123*ab%#", Rule(), out head));
+        }
     }
 }

@@ -1,4 +1,6 @@
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Windows.Forms;
 using Xunit;
 using static obdato.Tests.Ui;
@@ -62,6 +64,28 @@ namespace obdato.Tests
                 Assert.Contains("browser\thttp://www.validation.example/antifake/product.jsp?code=20240001&ver=" + Imei, File.ReadAllLines("device.log"));
                 Assert.Equal(new[] { "阳光牌米酒 500ml 是正品，此码第2次查询" }, Said);
             }));
+        }
+
+        /// <summary>With the validation service out of reach the anti-fake check says so and gives false.</summary>
+        [Fact]
+        public void AntiFakeCheckOutOfReachSaysSo()
+        {
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            IWebProxy proxy = WebRequest.DefaultWebProxy;
+            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + port);
+            try
+            {
+                string answer;
+                Closing(() => Assert.False(SendMsg.CheckUpdate("<Table/>", out answer)));
+            }
+            finally
+            {
+                WebRequest.DefaultWebProxy = proxy;
+            }
+            Assert.StartsWith("访问网络出现问题", Assert.Single(Said));
         }
     }
 }

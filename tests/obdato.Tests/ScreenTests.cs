@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using System.Xml;
 using Xunit;
 using static obdato.Tests.Ui;
 
@@ -222,6 +223,28 @@ namespace obdato.Tests
                 }
                 Assert.Equal(new[] { "已经是最新版本" }, Said);
             });
+        }
+
+        /// <summary>Posted fields: typed markup stays text in the posted XML and a radio group not drawn is left out; each
+        /// option of a list keeps its own id.</summary>
+        [Fact]
+        public void PostedXmlKeepsTypedMarkupAndSkipsAnUndrawnRadioGroup()
+        {
+            interfaceinfo face = LoadXmlParse.GetInterfaceByXml("<interface id=\"f\"><edit id=\"addr\"/><rbtn id=\"way\"><mc1>自提</mc1></rbtn>" +
+                "<cbox id=\"gift\"><opt id=\"G1\">杯</opt><opt id=\"g2\">伞</opt></cbox></interface>");
+            Panel panel = new Panel();
+            _TextBox addr = new _TextBox();
+            addr.__Tag = "addr";
+            addr.Text = "Road <3> & Co";
+            panel.Controls.Add(addr);
+            pageclass.appinfoid = "member";
+            bool ok;
+            XmlDocument post = new XmlDocument();
+            post.LoadXml(LoadXmlParse.GetbrPostData(out ok, "http://a.example/x", face, panel.Controls));
+
+            Assert.Equal("Road <3> & Co", post.SelectSingleNode("//f/addr").InnerText);
+            Assert.Null(post.SelectSingleNode("//f/way"));
+            Assert.Equal(new[] { "g1", "g2" }, ((combobox)face.vbItemList[2]).listComboBoxContent.Cast<ComboBoxContent>().Select(c => c.strID));
         }
     }
 }

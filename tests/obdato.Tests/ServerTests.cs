@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.IO.Compression;
+using System.Net;
+using System.Net.Sockets;
 using Xunit;
 using static obdato.Tests.Ui;
 
@@ -73,6 +76,45 @@ namespace obdato.Tests
                 Assert.ThrowsAny<Exception>(() => CFileOperation.DownloadFileList(info));
                 Assert.False(File.Exists(CFileOperation.ReturnFilePath(info) + Path.DirectorySeparatorChar + "main.xml"));
             });
+        }
+
+        /// <summary>A company file sent gzip-encoded is saved as the bytes it holds, not as text.</summary>
+        [Fact]
+        public void GzipEncodedFileIsSavedAsItsBytes()
+        {
+            byte[] picture = { 0x89, 0x50, 0x4E, 0x47, 0xFF, 0x00, 0xC3, 0x28 };
+            MemoryStream gz = new MemoryStream();
+            using (GZipStream zip = new GZipStream(gz, CompressionMode.Compress))
+            {
+                zip.Write(picture, 0, picture.Length);
+            }
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            string address = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
+            free.Stop();
+            HttpListener server = new HttpListener();
+            server.Prefixes.Add(address);
+            server.Start();
+            server.BeginGetContext(ar =>
+            {
+                HttpListenerResponse answer = server.EndGetContext(ar).Response;
+                answer.AddHeader("Content-Encoding", "gzip");
+                answer.Close(gz.ToArray(), false);
+            }, null);
+            IWebProxy proxy = WebRequest.DefaultWebProxy;
+            WebRequest.DefaultWebProxy = null;
+            try
+            {
+                Directory.CreateDirectory(CFileOperation.GetCurentProjectDirectory() + Path.DirectorySeparatorChar + "Company");
+                CXMLParse.DownloadFile(address + "logo.png", "Company" + Path.DirectorySeparatorChar + "logo.png");
+            }
+            finally
+            {
+                WebRequest.DefaultWebProxy = proxy;
+                server.Close();
+            }
+
+            Assert.Equal(picture, File.ReadAllBytes(CFileOperation.GetCurentProjectDirectory() + Path.DirectorySeparatorChar + "Company" + Path.DirectorySeparatorChar + "logo.png"));
         }
     }
 }

@@ -733,6 +733,8 @@ namespace obdato
 			help = _help;
 			ff = _ff;
 			pic = _pic;
+			hashfaceinfo = new Hashtable();
+			rule = new Hashtable();
 		}
 		
 		public static appinfo loadApp(string sDir)

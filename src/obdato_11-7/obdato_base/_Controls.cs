@@ -88,7 +88,10 @@ namespace obdato
 			base.OnPaint(e);
 			if (blDisplayRect)
 			{
-				e.Graphics.DrawRectangle(new Pen(this.ForeColor), 0, 0, this.Width - 1, this.Height - 1);
+				using (Pen pen = new Pen(this.ForeColor))
+				{
+					e.Graphics.DrawRectangle(pen, 0, 0, this.Width - 1, this.Height - 1);
+				}
 			}
 		}
 	}
