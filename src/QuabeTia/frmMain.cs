@@ -103,7 +103,7 @@ namespace obdato
 
 		protected override void Dispose( bool disposing )
 		{
-			
+			base.Dispose( disposing );
 		}
 		#region Windows 窗体设计器生成的代码
 		/// <summary>
@@ -228,6 +228,8 @@ namespace obdato
 				{
 					menubutton mu=(menubutton)menu.listlbutton[0];
 					menuItemLeft.Text=mu.mc;
+                    menuItemLeft.Click -= new EventHandler(frmClose);
+                    menuItemLeft.Click -= new EventHandler(frmOther);
                     menuItemLeft.Click += new EventHandler(frmOther);
 					hashmenu.Add("left", mu);
 				}
@@ -568,8 +570,13 @@ namespace obdato
                 }
                 }
 
-                menuItemLeft.Text = "返回";
-                menuItemLeft.Click += new EventHandler(frmClose);
+                if (!hashmenu.ContainsKey("left"))
+                {
+                    menuItemLeft.Text = "返回";
+                    menuItemLeft.Click -= new EventHandler(frmOther);
+                    menuItemLeft.Click -= new EventHandler(frmClose);
+                    menuItemLeft.Click += new EventHandler(frmClose);
+                }
                 if (flag)
                 {//如果有分页
                     try
@@ -738,6 +745,7 @@ namespace obdato
                         string bak = pageclass.appinfoid;
                         pageclass.appinfoid = "obdato_clist_app";
                         string strdata = LoadXmlParse.GetbrPostData(out flag, url, this.intfaceinfo, this.panel3.Controls);
+                        pageclass.appinfoid = bak;
                         if (flag)
                         {
                             string xmlstr = LoadXmlParse.GetHttpXml(url, strdata);
@@ -984,9 +992,10 @@ namespace obdato
                             String subject = GetActionParameter(ac, "SUB", parameterType.First);
                             String body = GetActionParameter(ac, "TXT", parameterType.All);
 
-                            OutlookSession session = new OutlookSession();
-                            CActions.SaveEmailtodraft(session.EmailAccounts[0].Name, emailTo, subject, body);
-                            session.Dispose();
+                            using (OutlookSession session = new OutlookSession())
+                            {
+                                CActions.SaveEmailtodraft(session.EmailAccounts[0].Name, emailTo, subject, body);
+                            }
 
                             System.Windows.Forms.MessageBox.Show("成功保存至草稿箱!");
                         }
@@ -1490,9 +1499,9 @@ namespace obdato
                                                 {
                                                     this.frmOpenrule(faceid, intinfo, intinfo.ac);
                                                 }
-                                                else if (intfaceinfo.type.Equals("2"))
+                                                else if (intinfo.type.Equals("2"))
                                                 {
-                                                    System.Windows.Forms.MessageBox.Show(LoadXmlParse.frmShow(intfaceinfo.vbItemList));
+                                                    System.Windows.Forms.MessageBox.Show(LoadXmlParse.frmShow(intinfo.vbItemList));
                                                 }
                                                 else
                                                 {
@@ -1625,9 +1634,10 @@ namespace obdato
                                             String subject = GetActionParameter(ac, "SUB", ht, parameterType.First);
                                             String body = GetActionParameter(ac, "TXT", ht, parameterType.All);
 
-                                            OutlookSession session = new OutlookSession();
-                                            CActions.SaveEmailtodraft(session.EmailAccounts[0].Name, emailTo, subject, body);
-                                            session.Dispose();
+                                            using (OutlookSession session = new OutlookSession())
+                                            {
+                                                CActions.SaveEmailtodraft(session.EmailAccounts[0].Name, emailTo, subject, body);
+                                            }
                                             System.Windows.Forms.MessageBox.Show("成功保存至草稿箱!");
                                         }
                                         catch (Exception ez)
@@ -2191,7 +2201,7 @@ namespace obdato
                                     }
                                     for (int i = 0; i < this.Menu.MenuItems[1].MenuItems.Count; i++)
                                     {
-                                        if (Menu.MenuItems[1].MenuItems[i].Text.ToLower().Trim() == btn.mc)
+                                        if (Menu.MenuItems[1].MenuItems[i].Text.ToLower().Trim() == btn.mc.ToLower().Trim())
                                         {
                                             Menu.MenuItems[1].MenuItems.RemoveAt(i);
                                         }
@@ -2369,6 +2379,7 @@ namespace obdato
             {
                 Graphics g = this.CreateGraphics();
                 SizeF size = g.MeasureString(help, this.Font);
+                g.Dispose();
                 this.label1.Size = new Size((int)size.Width + 20, (int)size.Height + 10);
                 this.label1.Text = help;
                 if (this.label1.Width < this.panel3.Width)

@@ -200,7 +200,7 @@ namespace obdato
             {
                 if (this.intface.vbItemList.Count > 0)
                 {
-                    if (this.intface.vbItemList.Count > 2)
+                    if (this.intface.vbItemList.Count != 2 || !"2".Equals(((btn)this.intface.vbItemList[1]).ac.id))
                     {
                         frmMain form = new frmMain(this.intface);
                         form.ShowDialog();
@@ -620,9 +620,13 @@ namespace obdato
                                 break;
                         }
                     }
-                    this.menuItemLeft.Text = "退出";
-                    menuItemLeft.Click -= new System.EventHandler(this.frmExit);
-                    menuItemLeft.Click += new System.EventHandler(this.frmExit);
+                    if (!this.hashmenu.ContainsKey("left"))
+                    {
+                        this.menuItemLeft.Text = "退出";
+                        menuItemLeft.Click -= new System.EventHandler(this.frmOther);
+                        menuItemLeft.Click -= new System.EventHandler(this.frmExit);
+                        menuItemLeft.Click += new System.EventHandler(this.frmExit);
+                    }
 
                     //默认的按钮
                     if (bl)
@@ -868,10 +872,11 @@ namespace obdato
             {
                 HttpWebRequest req = (HttpWebRequest)WebRequest.Create(pic.dz);
                 req.KeepAlive = false;
-                HttpWebResponse res = (HttpWebResponse)req.GetResponse();
-                Stream stream = res.GetResponseStream();
+                HttpWebResponse res = null;
                 try
                 {
+                    res = (HttpWebResponse)req.GetResponse();
+                    Stream stream = res.GetResponseStream();
                     bmpNew = new System.Drawing.Bitmap(stream);
                     picbox.Image = bmpNew;
                     picbox.Size = new System.Drawing.Size(bmpNew.Width + 8, bmpNew.Height);
@@ -879,7 +884,10 @@ namespace obdato
                 catch (System.Exception)
                 {
                 }
-                res.Close();
+                if (res != null)
+                {
+                    res.Close();
+                }
 
             }
             else if (File.Exists(obdato.pageclass.filepath + Path.DirectorySeparatorChar + pic.dz))
@@ -1199,6 +1207,7 @@ namespace obdato
                 {
                     menubutton mb = (menubutton)menu.listlbutton[0];
                     this.menuItemLeft.Text = mb.mc;
+                    menuItemLeft.Click -= new System.EventHandler(this.frmExit);
                     menuItemLeft.Click -= new System.EventHandler(this.frmOther);
                     menuItemLeft.Click += new System.EventHandler(this.frmOther);
                     this.hashmenu.Add("left", mb);
@@ -1902,7 +1911,7 @@ namespace obdato
                         }
                         for (int i = 0; i < this.Menu.MenuItems[1].MenuItems.Count; i++)
                         {
-                            if (this.Menu.MenuItems[1].MenuItems[i].Text.ToLower().Trim() == mb.mc)
+                            if (this.Menu.MenuItems[1].MenuItems[i].Text.ToLower().Trim() == mb.mc.ToLower().Trim())
                             {
                                 this.Menu.MenuItems[1].MenuItems.RemoveAt(i);
                             }
@@ -1963,6 +1972,7 @@ namespace obdato
                     newstr = newstr + ch[i].ToString();
                 }
             }
+            g.Dispose();
 
             return newstr;
         }
@@ -2198,9 +2208,10 @@ namespace obdato
                             string dh = GetActionParameter(ac, "TO", parameterType.All);
                             string tm = GetActionParameter(ac, "SUB", parameterType.First);
                             string nr = GetActionParameter(ac, "TXT", parameterType.All);
-                            Microsoft.WindowsMobile.PocketOutlook.OutlookSession outLooK = new Microsoft.WindowsMobile.PocketOutlook.OutlookSession();
-                            CActions.SaveEmailtodraft(((Microsoft.WindowsMobile.PocketOutlook.Account)outLooK.EmailAccounts[0]).Name, dh, tm, nr);
-                            outLooK.Dispose();
+                            using (Microsoft.WindowsMobile.PocketOutlook.OutlookSession outLooK = new Microsoft.WindowsMobile.PocketOutlook.OutlookSession())
+                            {
+                                CActions.SaveEmailtodraft(((Microsoft.WindowsMobile.PocketOutlook.Account)outLooK.EmailAccounts[0]).Name, dh, tm, nr);
+                            }
                             System.Windows.Forms.MessageBox.Show("成功保存至草稿箱!");
                         }
                         catch (System.Exception)
@@ -2796,9 +2807,9 @@ namespace obdato
                                                 frmOpenrule(interfaceid1, intface, intface.ac);
                                                 continue;
                                             }
-                                            else if (intfaceinfo.type.Equals("2"))
+                                            else if (intface.type.Equals("2"))
                                             {
-                                                System.Windows.Forms.MessageBox.Show(obdato.LoadXmlParse.frmShow(intfaceinfo.vbItemList));
+                                                System.Windows.Forms.MessageBox.Show(obdato.LoadXmlParse.frmShow(intface.vbItemList));
                                                 continue;
                                             }
                                             else
@@ -2949,9 +2960,10 @@ namespace obdato
                                         string dh = GetActionParameter(_ac, "TO", hashValue, parameterType.All);
                                         string tm = GetActionParameter(_ac, "SUB", hashValue, parameterType.First);
                                         string nr = GetActionParameter(_ac, "TXT", hashValue, parameterType.All);
-                                        Microsoft.WindowsMobile.PocketOutlook.OutlookSession outLooK = new Microsoft.WindowsMobile.PocketOutlook.OutlookSession();
-                                        CActions.SaveEmailtodraft(((Microsoft.WindowsMobile.PocketOutlook.Account)outLooK.EmailAccounts[0]).Name, dh, tm, nr);
-                                        outLooK.Dispose();
+                                        using (Microsoft.WindowsMobile.PocketOutlook.OutlookSession outLooK = new Microsoft.WindowsMobile.PocketOutlook.OutlookSession())
+                                        {
+                                            CActions.SaveEmailtodraft(((Microsoft.WindowsMobile.PocketOutlook.Account)outLooK.EmailAccounts[0]).Name, dh, tm, nr);
+                                        }
                                         System.Windows.Forms.MessageBox.Show("成功保存至草稿箱!");
                                     }
                                     catch (System.Exception)
@@ -3052,7 +3064,7 @@ namespace obdato
                                                     {
                                                         canshu = canshu + "&";
                                                     }
-                                                    canshu = canshu + (string)zdm[k] + "=" + CActions.URLEncoding(GetActionParameter(_ac, ((string)zdm[k]), parameterType.First));
+                                                    canshu = canshu + (string)zdm[k] + "=" + CActions.URLEncoding(GetActionParameter(_ac, ((string)zdm[k]), hashValue, parameterType.First));
                                                 }
                                                 if ((string)zdm[k] == "brw" && CActions.URLEncoding(GetActionParameter(_ac, ((string)zdm[k]), parameterType.First)).Equals("1"))
                                                 {

@@ -10,7 +10,7 @@ using static obdato.Tests.Ui;
 namespace obdato.Tests
 {
     /// <summary>The screens of the sample company SunnyMart (stubs/server, c1001) as a user reaches them. A screen opened
-    /// as a dialog is driven, once Closing has closed it, through the handlers its controls call.</summary>
+    /// as a dialog is driven while it is up (Shown), through the handlers its controls call.</summary>
     [Collection("program folder")]
     public class ScreenTests : IDisposable
     {
@@ -63,6 +63,38 @@ namespace obdato.Tests
             return form.Menu.MenuItems.Cast<MenuItem>().SelectMany(m => m.MenuItems.Cast<MenuItem>()).First(m => m.Text == text);
         }
 
+        /// <summary>Runs open; the screen it shows as a dialog is given to drive while it is up (its caller releases it once
+        /// closed), then closed. Other modal windows are closed as Closing does, but for those of the types left.</summary>
+        private static void Shown(Action open, Action<frmMain> drive, params Type[] left)
+        {
+            System.Runtime.ExceptionServices.ExceptionDispatchInfo failed = null;
+            bool driven = false;
+            System.Windows.Forms.Timer up = new System.Windows.Forms.Timer { Interval = 200 };
+            up.Tick += (s, e) =>
+            {
+                frmMain screen = Application.OpenForms.OfType<frmMain>().FirstOrDefault(f => f.Modal);
+                if (screen != null)
+                {
+                    up.Dispose();
+                    driven = true;
+                    try
+                    {
+                        drive(screen);
+                    }
+                    catch (Exception ex)
+                    {
+                        failed = System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex);
+                    }
+                    screen.Close();
+                }
+            };
+            up.Start();
+            Closing(open, left.Concat(new[] { typeof(frmMain) }).ToArray());
+            up.Dispose();
+            failed?.Throw();
+            Assert.True(driven);
+        }
+
         /// <summary>The app bar's next icon slides that app to the middle and shows its home.</summary>
         [Fact]
         public void AppBarIconShowsTheNextAppsHome()
@@ -85,14 +117,16 @@ namespace obdato.Tests
         {
             Started(index =>
             {
-                frmMain screen = (frmMain)Closing(() => Drawn<_Button>(index, "b_goods").PerformClick());
-                Menu(screen, "下一页").PerformClick();
-                _ListView list = Drawn<_ListView>(screen, "glist");
-                list.Items[1].Focused = true;
-                screen.listView_KeyDown(list, new KeyEventArgs(Keys.Return));
+                Shown(() => Drawn<_Button>(index, "b_goods").PerformClick(), screen =>
+                {
+                    Menu(screen, "下一页").PerformClick();
+                    _ListView list = Drawn<_ListView>(screen, "glist");
+                    list.Items[1].Focused = true;
+                    screen.listView_KeyDown(list, new KeyEventArgs(Keys.Return));
 
-                Assert.Equal("大米", Drawn<_Label>(screen, "d_name").Text);
-                Assert.Equal("29.00", Drawn<_Label>(screen, "d_price").Text);
+                    Assert.Equal("大米", Drawn<_Label>(screen, "d_name").Text);
+                    Assert.Equal("29.00", Drawn<_Label>(screen, "d_price").Text);
+                });
             });
         }
 
@@ -108,9 +142,8 @@ namespace obdato.Tests
                 Assert.Equal(new[] { "会员卡号须为8位数字\r\n" }, Said);
 
                 Drawn<_TextBox>(index, "card").Text = "12345678";
-                Form screen = Closing(() => Drawn<_Button>(index, "b_query").PerformClick());
-
-                Assert.Contains("会员卡号：12345678", All(screen).OfType<_Label>().Select(l => l.Text));
+                Shown(() => Drawn<_Button>(index, "b_query").PerformClick(),
+                    screen => Assert.Contains("会员卡号：12345678", All(screen).OfType<_Label>().Select(l => l.Text)));
             });
         }
 
@@ -121,10 +154,11 @@ namespace obdato.Tests
             Started(index =>
             {
                 Scan("ORD1001;3");
-                Form screen = Closing(() => Drawn<_Button>(index, "b_order").PerformClick(), typeof(FormCodeIdentify));
-
-                Assert.Equal("ORD1001", Drawn<_Label>(screen, "n_no").Text);
-                Assert.Equal("3", Drawn<_Label>(screen, "n_qty").Text);
+                Shown(() => Drawn<_Button>(index, "b_order").PerformClick(), screen =>
+                {
+                    Assert.Equal("ORD1001", Drawn<_Label>(screen, "n_no").Text);
+                    Assert.Equal("3", Drawn<_Label>(screen, "n_qty").Text);
+                }, typeof(FormCodeIdentify));
             });
         }
 
@@ -173,9 +207,11 @@ namespace obdato.Tests
         {
             Started(index =>
             {
-                frmMain screen = (frmMain)Closing(() => Drawn<_Button>(index, "b_contact").PerformClick());
-                screen.frmOther(All(screen).OfType<_Button>().First(b => b.Text == "发短信"), EventArgs.Empty);
-                screen.frmOther(All(screen).OfType<_Button>().First(b => b.Text == "存为名片"), EventArgs.Empty);
+                Shown(() => Drawn<_Button>(index, "b_contact").PerformClick(), screen =>
+                {
+                    screen.frmOther(All(screen).OfType<_Button>().First(b => b.Text == "发短信"), EventArgs.Empty);
+                    screen.frmOther(All(screen).OfType<_Button>().First(b => b.Text == "存为名片"), EventArgs.Empty);
+                });
 
                 Assert.Equal(new[]
                 {
@@ -221,6 +257,70 @@ namespace obdato.Tests
                     pageclass.CurrVersion = version;
                 }
                 Assert.Equal(new[] { "已经是最新版本" }, Said);
+            });
+        }
+
+        /// <summary>The home's and 联系我们' left softkeys are their own (关闭, 发短信); drawn again (as after a rule scan), 联系我们'
+        /// sends one SMS a press and stays; a screen its caller has closed is released.</summary>
+        [Fact]
+        public void LeftSoftkeyRunsItsOwnActionOnceAndClosedScreensAreReleased()
+        {
+            Started(index =>
+            {
+                Assert.Equal("关闭", index.Menu.MenuItems[0].Text);
+                Assert.True(Closing(() => Drawn<_Button>(index, "b_contact").PerformClick()).IsDisposed);
+
+                frmMain screen = new frmMain("contact", new System.Collections.Hashtable());
+                screen.Show();
+                screen.loadAppData("contact");
+                screen.loadAppData("contact");
+                Assert.Equal("发短信", screen.Menu.MenuItems[0].Text);
+                screen.Menu.MenuItems[0].PerformClick();
+
+                Assert.Equal(new[] { "sms\t13800138000\t我想咨询会员积分" }, File.ReadAllLines("device.log"));
+                Assert.True(screen.Visible);
+                screen.Close();
+            });
+        }
+
+        /// <summary>A rule scan whose rule opens a message interface (SHOP codes: 关于本店) shows the message, from the main screen
+        /// and from a second-level one; a rule that opens the browser (GD codes) carries the scanned value.</summary>
+        [Fact]
+        public void RuleActionsShowTheMessageAndCarryTheScannedValue()
+        {
+            Started(index =>
+            {
+                string shop = LoadXmlParse.frmShow(((interfaceinfo)((appinfo)pageclass.hashapp["member"]).hashfaceinfo["about"]).vbItemList);
+                Scan("SHOP01");
+                Assert.Null(Closing(() => Drawn<_Button>(index, "b_order").PerformClick(), typeof(FormCodeIdentify)));
+                Assert.Equal(new[] { shop }, Said);
+
+                frmMain order = new frmMain("order", new System.Collections.Hashtable());
+                Scan("SHOP02");
+                Assert.Null(Closing(() => order.frmOther(All(order).OfType<_Button>().First(b => b.Text == "再扫一件"), EventArgs.Empty), typeof(FormCodeIdentify)));
+                Assert.Equal(new[] { shop }, Said);
+
+                Scan("GD1001");
+                Closing(() => Drawn<_Button>(index, "b_order").PerformClick(), typeof(FormCodeIdentify));
+                Assert.Equal(new[] { "browser\thttp://www.sunnymart.example/wap/goods?ver=" + GetIMEI.GetIMEINumber() + "&g_no=GD1001" },
+                    File.ReadAllLines("device.log").Where(l => l.StartsWith("browser")));
+            });
+        }
+
+        /// <summary>A screen the gateway sent: a picture that cannot be had leaves the rest drawn, and a post that the gateway
+        /// fails leaves the current app as it was.</summary>
+        [Fact]
+        public void RemoteScreenOutlivesAMissingPictureAndAFailedPost()
+        {
+            Started(index =>
+            {
+                string site = "http://appserver.example/apps/moinserver/company/c1001/";
+                frmMain screen = new frmMain(LoadXmlParse.GetInterfaceByXml("<interface><pic><dz>" + site + "none.gif</dz></pic><label id=\"after\"><mc>图后</mc></label>" +
+                    "<btn id=\"post\"><mc>提交</mc><ac id=\"1\"><dz>" + site + "none.xml</dz></ac></btn></interface>").vbItemList);
+                Assert.Equal("图后", Drawn<_Label>(screen, "after").Text);
+
+                screen.frmOther(Drawn<_Button>(screen, "post"), EventArgs.Empty);
+                Assert.Equal("member", pageclass.appinfoid);
             });
         }
     }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 
@@ -82,6 +83,47 @@ namespace obdato.Tests
             Assert.Equal("张三", value);
             Assert.Same(female, LoadXmlParse.GetControlByName("sex", out value, panel.Controls));
             Assert.Equal("女", value);
+        }
+
+        /// <summary>First start with a company list that is not one company on disk (the server's lone btn, or its one company
+        /// with its label): the list is shown, and the company picked there is downloaded and its first app shown.</summary>
+        [Fact]
+        public void FirstStartShowsAListOfOneAndDownloadsThePick()
+        {
+            Ui.WithServer(() =>
+            {
+                interfaceinfo list = CFileOperation.DownLoadNewXml();
+                foreach (int first in new[] { 1, 0 })
+                {
+                    interfaceinfo start = new interfaceinfo("1");
+                    start.vbItemList.AddRange(list.vbItemList.GetRange(first, 2 - first));
+                    pageclass.filepath = CompanyDir;
+                    pageclass.appinfoid = "";
+                    Timer pick = new Timer { Interval = 200 };
+                    pick.Tick += (s, e) =>
+                    {
+                        foreach (frmMain chooser in Application.OpenForms.OfType<frmMain>().ToList())
+                        {
+                            pick.Stop();
+                            chooser.frmOther(((Control)Ui.Field(chooser, "panel3")).Controls.OfType<_Button>().First(), EventArgs.Empty);
+                        }
+                    };
+                    pick.Start();
+                    frmIndex index = new frmIndex(start);
+                    try
+                    {
+                        Ui.Closing(() => index.frmIndex_Load(null, null), typeof(frmMain));
+                    }
+                    finally
+                    {
+                        pick.Dispose();
+                        index.Dispose();
+                    }
+
+                    Assert.Equal("member", pageclass.appinfoid);
+                    Dispose();
+                }
+            });
         }
     }
 }
