@@ -84,7 +84,7 @@ namespace obdato
             }
             if (web.Trim().Length != 0)
             {
-                cConNew.IM1Address = web;
+                cConNew.WebPage = web;
             }
             if (zip.Trim().Length != 0)
             {
@@ -107,7 +107,10 @@ namespace obdato
         /// </summary>
         public static void SaveSmsToDraft(string to, string from, string body, int flag)
         {
-            SmsSaveToDraft(to, from, body, flag);
+            if (SmsSaveToDraft(to, from, body, flag) != 0)
+            {
+                throw new Exception("SmsSaveToDraft failed");
+            }
         }
 
         /// <summary>
@@ -123,7 +126,10 @@ namespace obdato
         /// </summary>
         public static void SaveEmailtodraft(string account, string to, string subject, string body)
         {
-            MailSaveToDraft(to, subject, body, account);
+            if (MailSaveToDraft(to, subject, body, account) != 0)
+            {
+                throw new Exception("MailSaveToDraft failed");
+            }
         }
 
         /// <summary>

@@ -58,10 +58,12 @@ namespace obdato
         /// </summary>
         protected override void Dispose(bool disposing)
         {
-            if (disposing && (components != null))
+            if (disposing)
             {
-                this.outlookSession.Dispose();
-                components.Dispose();
+                if (this.outlookSession != null)
+                    this.outlookSession.Dispose();
+                if (components != null)
+                    components.Dispose();
             }
             base.Dispose(disposing);
         }
@@ -364,7 +366,7 @@ namespace obdato
                 this.hScrollBar1.Maximum = SubWidth / 20;
                 if (SubWidth % 20 != 0)
                     this.hScrollBar1.Maximum = this.hScrollBar1.Maximum + 1;
-                iStep = this.hScrollBar1.Maximum;
+                iStep = 20;
                 this.hScrollBar1.LargeChange = 1;
                 this.hScrollBar1.SmallChange = 1;
             }
@@ -452,7 +454,7 @@ namespace obdato
                 if (sCode.COD.Trim().Length != 0)
                 {
                    
-                    strContent.Append(";网址:").Append(sCode.COD.Trim().ToLower().IndexOf("http:")<0 ? "http://gate.vendor.example/?mo=" + sCode.COD.Trim() : sCode.COD.Trim());
+                    strContent.Append(";网址:").Append(sCode.COD.Trim().ToLower().IndexOf("http")<0 ? "http://gate.vendor.example/?mo=" + sCode.COD.Trim() : sCode.COD.Trim());
                 }
                 if (sCode.ST.Trim().Length != 0)
                     strContent.Append(";客服电话:").Append(sCode.ST.Trim());
@@ -505,6 +507,7 @@ namespace obdato
             lcode.ST = sCode.ST;
             QRCodeWapSave m_wapsave = new QRCodeWapSave(lcode);
             m_wapsave.ShowDialog();
+            m_wapsave.Dispose();
 
         }
 
@@ -527,10 +530,16 @@ namespace obdato
                      strLog.Append("COD:").Append(ReplaceValue.replaceValue(this.sCode.COD));
                      strLog.Append("ST:").Append(ReplaceValue.replaceValue(this.sCode.ST));
                    
-                     sw.WriteLine(strLog.ToString());
+                     try
+                     {
+                         sw.WriteLine(strLog.ToString());
+                     }
+                     finally
+                     {
+                         sw.Close();
+                     }
 
                     MessageBox.Show("保存收藏成功！");
-                    sw.Close();
                 }
                 else
                 {

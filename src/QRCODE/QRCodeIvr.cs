@@ -68,6 +68,10 @@ namespace obdato
 		{
 			if( disposing )
 			{
+				if (outlookSession != null)
+				{
+					outlookSession.Dispose();
+				}
 				if (components != null) 
 				{
 					components.Dispose();
@@ -331,7 +335,7 @@ namespace obdato
 					this.hScrollBar2.Maximum += 1;
 				}
 
-				this.iStep = this.hScrollBar2.Maximum;
+				this.iStep = 20;
 				this.hScrollBar2.LargeChange = 1;
 				this.hScrollBar2.SmallChange = 1;
 			}
@@ -479,9 +483,15 @@ namespace obdato
 					sb.Append("IVR:").Append(ReplaceValue.replaceValue(sCode.IVR));
 					sb.Append("ST:").Append(ReplaceValue.replaceValue(sCode.ST));
 
-					stmW.WriteLine(sb.ToString());
+					try
+					{
+						stmW.WriteLine(sb.ToString());
+					}
+					finally
+					{
+						stmW.Close();
+					}
 					MessageBox.Show("保存收藏成功！");
-					stmW.Close();
 				}
 				else
 				{

@@ -46,6 +46,7 @@ namespace obdato
 
         private System.Collections.ArrayList myAL = new System.Collections.ArrayList();
         private System.Collections.ArrayList focusAL = new System.Collections.ArrayList();
+        private System.Collections.ArrayList hideAL = new System.Collections.ArrayList();
         private int tagindex = 1;
 
         private System.ComponentModel.IContainer components;
@@ -115,10 +116,12 @@ namespace obdato
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing && (components != null))
+            if (disposing)
             {
-                outlookSession.Dispose();
-                components.Dispose();
+                if (outlookSession != null)
+                    outlookSession.Dispose();
+                if (components != null)
+                    components.Dispose();
             }
             base.Dispose(disposing);
         }
@@ -1025,7 +1028,7 @@ namespace obdato
                     }
                     if (txt_M.Top + txt_M.Height > this.Height * (i + 1) && txt_M.Visible)
                     {
-                        iScrollHeight[i] = txt_M.Top;
+                        iScrollHeight[i] = txt_M.Top - 25;
                         i++;
                     }
                     if (txt_FAX.Top + txt_FAX.Height > this.Height * (i + 1) && txt_FAX.Visible)
@@ -1104,7 +1107,7 @@ namespace obdato
                 }
                 if (code.URL.Trim().Length != 0)
                 {
-                    cConNew.IM1Address = code.URL;
+                    cConNew.WebPage = code.URL;
                 }
                 if (code.ZIP.Trim().Length != 0)
                 {
@@ -1153,9 +1156,15 @@ namespace obdato
                     conValue.Append("FAX:").Append(ReplaceValue.replaceValue(code.FAX));
                     conValue.Append("EM:").Append(ReplaceValue.replaceValue(code.EM));
                     conValue.Append("URL:").Append(ReplaceValue.replaceValue(code.URL));
-                    sw.WriteLine(conValue.ToString());
+                    try
+                    {
+                        sw.WriteLine(conValue.ToString());
+                    }
+                    finally
+                    {
+                        sw.Close();
+                    }
                     MessageBox.Show("保存收藏成功！");
-                    sw.Close();
                 }
                 else
                 {
@@ -1308,29 +1317,44 @@ namespace obdato
             pan_ADR.Visible = false;
             if (iCurrScrollValue == 0)
             {
-                foreach (Control tControl in focusAL)
+                foreach (Control tControl in myAL)
                 {
                     tControl.Top -= iScrollHeight[vScrollBar1.Value - 1];
-                    if (tControl.Top < 25)
+                    if (tControl.Top < 25 && tControl.Visible)
                     {
                         tControl.Visible = false;
+                        hideAL.Add(tControl);
                     }
                 }
             }
             else if (vScrollBar1.Value == 0)
             {
-                foreach (Control tControl in focusAL)
+                foreach (Control tControl in myAL)
                 {
                     tControl.Top += iScrollHeight[iCurrScrollValue - 1];
-                    tControl.Visible = true;
+                    if (hideAL.Contains(tControl))
+                    {
+                        tControl.Visible = true;
+                    }
                 }
+                hideAL.Clear();
             }
             else
             {
-                foreach (Control tControl in focusAL)
+                foreach (Control tControl in myAL)
                 {
                     tControl.Top -= iScrollHeight[vScrollBar1.Value - 1];
                     tControl.Top += iScrollHeight[iCurrScrollValue - 1];
+                    if (tControl.Top < 25 && tControl.Visible)
+                    {
+                        tControl.Visible = false;
+                        hideAL.Add(tControl);
+                    }
+                    else if (tControl.Top >= 25 && hideAL.Contains(tControl))
+                    {
+                        tControl.Visible = true;
+                        hideAL.Remove(tControl);
+                    }
                 }
             }
             iCurrScrollValue = vScrollBar1.Value;
@@ -1455,7 +1479,7 @@ namespace obdato
         {
             if (e.KeyCode == Keys.Up)
             {
-                int t = ((_TextBox)sender).__TabIndex;
+                int t = sender is _TextBox ? ((_TextBox)sender).__TabIndex : 0;
                 foreach (_TextBox bb in focusAL)
                 {
                     if (bb.__TabIndex == (t - 1))
@@ -1466,7 +1490,7 @@ namespace obdato
             }
             else if (e.KeyCode == Keys.Down)
             {
-                int t = ((_TextBox)sender).__TabIndex;
+                int t = sender is _TextBox ? ((_TextBox)sender).__TabIndex : 0;
                 foreach (_TextBox bb in focusAL)
                 {
                     if (bb.__TabIndex == (t + 1))

@@ -21,10 +21,12 @@ namespace obdato
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing && components != null)
+            if (disposing)
             {
-                this.outlookSession.Dispose();
-                components.Dispose();
+                if (this.outlookSession != null)
+                    this.outlookSession.Dispose();
+                if (components != null)
+                    components.Dispose();
             }
             base.Dispose(disposing);
         }
@@ -238,8 +240,14 @@ namespace obdato
                     temp.Append("TO:").Append(ReplaceValue.replaceValue(sCode.TO));
                     temp.Append("SUB:").Append(ReplaceValue.replaceValue(sCode.SUB));
                     temp.Append("TXT:").Append(ReplaceValue.replaceValue(sCode.TXT));
-                    stream.WriteLine(temp.ToString());
-                    stream.Close();
+                    try
+                    {
+                        stream.WriteLine(temp.ToString());
+                    }
+                    finally
+                    {
+                        stream.Close();
+                    }
                     MessageBox.Show("保存收藏成功！");
                 }
                 else

@@ -28,10 +28,12 @@ namespace obdato
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing && components != null)
+            if (disposing)
             {
-                this.outlookSession.Dispose();
-                components.Dispose();
+                if (this.outlookSession != null)
+                    this.outlookSession.Dispose();
+                if (components != null)
+                    components.Dispose();
             }
             base.Dispose(disposing);
         }
@@ -260,9 +262,15 @@ namespace obdato
                     StringBuilder temp = new StringBuilder("4");
                     temp.Append("SM:").Append(ReplaceValue.replaceValue(this.txt_TITLE.Text));
                     temp.Append("TXT:").Append(ReplaceValue.replaceValue(this.txt_CONTENT.Text));
-                    stream.WriteLine(temp.ToString());
+                    try
+                    {
+                        stream.WriteLine(temp.ToString());
+                    }
+                    finally
+                    {
+                        stream.Close();
+                    }
                     MessageBox.Show("保存收藏成功！");
-                    stream.Close();
                 }
                 else
                 {
@@ -282,8 +290,10 @@ namespace obdato
         {
             try
             {
-                SmsSaveToDraft(this.sCode.SM, "", this.sCode.TXT, 1);
-                MessageBox.Show("成功保存至草稿箱");
+                if (SmsSaveToDraft(this.txt_TITLE.Text, "", this.sCode.TXT, 1) == 0)
+                    MessageBox.Show("成功保存至草稿箱");
+                else
+                    MessageBox.Show("保存至草稿箱失败");
             }
             catch 
             {
@@ -293,7 +303,7 @@ namespace obdato
 
         private void menuItemMMS_Click(object sender, EventArgs e)
         {
-            SendMMSMsg(this.sCode.SM,"",this.sCode.TXT);
+            SendMMSMsg(this.txt_TITLE.Text,"",this.sCode.TXT);
         }
         #endregion
     }

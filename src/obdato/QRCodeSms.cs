@@ -255,8 +255,14 @@ namespace obdato
                     sb.Append("SID:").Append(ReplaceValue.replaceValue(sCode.SID));
                     sb.Append("ST:").Append(ReplaceValue.replaceValue(sCode.ST));
 
-                    stmW.WriteLine(sb.ToString());
-                    stmW.Close();
+                    try
+                    {
+                        stmW.WriteLine(sb.ToString());
+                    }
+                    finally
+                    {
+                        stmW.Close();
+                    }
                     MessageBox.Show("保存收藏成功！");
                 }
                 else

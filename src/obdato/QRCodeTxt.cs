@@ -181,8 +181,14 @@ namespace obdato
                     StringBuilder temp = new StringBuilder("6");
                     temp.Append("SUB:").Append(ReplaceValue.replaceValue(sCode.SUB));
                     temp.Append("TXT:").Append(ReplaceValue.replaceValue(sCode.TXT));
-                    stream.WriteLine(temp.ToString());
-                    stream.Close();
+                    try
+                    {
+                        stream.WriteLine(temp.ToString());
+                    }
+                    finally
+                    {
+                        stream.Close();
+                    }
                     MessageBox.Show("保存收藏成功！");
                 }
                 else

@@ -95,7 +95,7 @@ namespace Microsoft.WindowsMobile.PocketOutlook
         public string HomeAddressStreet { get { return Get(); } set { Set(value); } }
         public string HomeFaxNumber { get { return Get(); } set { Set(value); } }
         public string Email1Address { get { return Get(); } set { Set(value); } }
-        public string IM1Address { get { return Get(); } set { Set(value); } }
+        public string WebPage { get { return Get(); } set { Set(value); } }
         public string HomeAddressPostalCode { get { return Get(); } set { Set(value); } }
 
         public void Update()

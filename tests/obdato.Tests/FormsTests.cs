@@ -73,5 +73,56 @@ namespace obdato.Tests
                 File.Delete(GetFilePath.INI_FILE_NAME);
             }
         }
+
+        [Fact]
+        public void WapAndIvrWideContentScrollsTwentyPixelsAUnit()
+        {
+            string wide = new string('x', 72);
+            Form[] viewers = { new QRCodeWap(new CodeWap { BN = "天气", INTR = wide, COD = "tq" }), new QRCodeIvr(new CodeIvr { BN = "天气", INTR = wide, IVR = "12580" }) };
+            foreach (Form viewer in viewers)
+            {
+                viewer.Show();
+                ((HScrollBar)Field(viewer, viewer is QRCodeWap ? "hScrollBar1" : "hScrollBar2")).Value = 1;
+                Assert.Equal(3 - 20, ((Label)Field(viewer, "lbl_CONTENT")).Left);
+                viewer.Dispose();
+            }
+        }
+
+        // A card two screens long: captions move with their values, what passes above the title is hidden and comes back;
+        // an arrow key on the form itself (no field focused) is taken without an error.
+        [Fact]
+        public void CardScrollsWholeRowsAndTakesArrowKeysOnTheForm()
+        {
+            string numbers = "010-1,010-2,010-3,010-4,010-5,010-6";
+            QRCodeCard card = new QRCodeCard(new CodeCard { N = "张三", TIL = "经理", DIV = "销售部", COR = "阳光", ADR = "阳光路1号", ZIP = "100020",
+                TEL = numbers, M = numbers, FAX = numbers, EM = "zs@a.cn", URL = "http://a.cn" });
+            card.Show();
+            Call(card, "QRCodeCard_KeyDown", card, new KeyEventArgs(Keys.Down));
+            VScrollBar bar = (VScrollBar)Field(card, "vScrollBar1");
+            TextBox mobile = (TextBox)Field(card, "txt_M");
+            bar.Value = 1;
+            Assert.Equal(mobile.Top + 3, ((Label)Field(card, "lbl_M")).Top);
+            bar.Value = 2;
+            foreach (Control c in (ArrayList)Field(card, "myAL"))
+                Assert.False(c.Visible && c.Top < 25, c.Text);
+            bar.Value = 1;
+            Assert.True(mobile.Visible);
+            card.Dispose();
+        }
+
+        [Fact]
+        public void SmDraftGoesToTheChosenRecipient()
+        {
+            InNewFolder(() =>
+            {
+                QRCodeSM sm = new QRCodeSM(new CodeSM { SM = "10086", TXT = "CXYE" });
+                sm.sub = false;
+                Call(sm, "QRCodeSM_Load", null, EventArgs.Empty);
+                ((TextBox)Field(sm, "txt_TITLE")).Text = "13800138000";
+                Closing(() => Call(sm, "menuDRAFT_Click", null, EventArgs.Empty));
+                Assert.Equal(new[] { "sms_draft\t13800138000\t\tCXYE\t1" }, File.ReadAllLines("device.log"));
+                Assert.Equal(new[] { "成功保存至草稿箱" }, Said);
+            });
+        }
     }
 }

@@ -182,7 +182,7 @@ namespace obdato.Tests
                     "sms\t13800138000\t我想咨询会员积分",
                     "contact\tFirstName=王经理\tFileAs=王经理\tDepartment=会员部\tJobTitle=客服经理\tHomeTelephoneNumber=01088886666\t" +
                     "MobileTelephoneNumber=13800138000\tCompanyName=阳光超市\tHomeAddressStreet=阳光路1号\tHomeFaxNumber=01088886667\t" +
-                    "Email1Address=vip@sunnymart.example\tIM1Address=http://www.sunnymart.example\tHomeAddressPostalCode=100020",
+                    "Email1Address=vip@sunnymart.example\tWebPage=http://www.sunnymart.example\tHomeAddressPostalCode=100020",
                 }, File.ReadAllLines("device.log"));
             });
         }
