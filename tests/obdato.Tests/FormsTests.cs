@@ -73,5 +73,50 @@ namespace obdato.Tests
                 File.Delete(GetFilePath.INI_FILE_NAME);
             }
         }
+
+        [Fact]
+        public void WapAndIvrWideContentScrollsTwentyPixelsAUnit()
+        {
+            string wide = new string('x', 72);
+            Form[] viewers = { new QRCodeWap(new CodeWap { BN = "天气", INTR = wide, COD = "tq" }), new QRCodeIvr(new CodeIvr { BN = "天气", INTR = wide, IVR = "12580" }) };
+            foreach (Form viewer in viewers)
+            {
+                viewer.Show();
+                ((HScrollBar)Field(viewer, viewer is QRCodeWap ? "hScrollBar1" : "hScrollBar2")).Value = 1;
+                Assert.Equal(3 - 20, ((Label)Field(viewer, "lbl_CONTENT")).Left);
+                viewer.Dispose();
+            }
+        }
+
+        // A card longer than the screen: the row that starts the second screen shows there, its caption beside it;
+        // an arrow key on the form itself (no field focused) is taken without an error.
+        [Fact]
+        public void CardScrollsWholeRowsAndTakesArrowKeysOnTheForm()
+        {
+            QRCodeCard card = new QRCodeCard(new CodeCard { N = "张三", TIL = "经理", DIV = "销售部", COR = "阳光", ADR = "阳光路1号", ZIP = "100020",
+                TEL = "010-1,010-2,010-3,010-4,010-5", M = "13800138000", FAX = "010-6", EM = "zs@a.cn", URL = "http://a.cn" });
+            card.Show();
+            Call(card, "QRCodeCard_KeyDown", card, new KeyEventArgs(Keys.Down));
+            TextBox mobile = (TextBox)Field(card, "txt_M");
+            ((VScrollBar)Field(card, "vScrollBar1")).Value = 1;
+            Assert.True(mobile.Visible);
+            Assert.Equal(mobile.Top + 3, ((Label)Field(card, "lbl_M")).Top);
+            card.Dispose();
+        }
+
+        [Fact]
+        public void SmDraftGoesToTheChosenRecipient()
+        {
+            InNewFolder(() =>
+            {
+                QRCodeSM sm = new QRCodeSM(new CodeSM { SM = "10086", TXT = "CXYE" });
+                sm.sub = false;
+                Call(sm, "QRCodeSM_Load", null, EventArgs.Empty);
+                ((TextBox)Field(sm, "txt_TITLE")).Text = "13800138000";
+                Closing(() => Call(sm, "menuDRAFT_Click", null, EventArgs.Empty));
+                Assert.Equal(new[] { "sms_draft\t13800138000\t\tCXYE\t1" }, File.ReadAllLines("device.log"));
+                Assert.Equal(new[] { "成功保存至草稿箱" }, Said);
+            });
+        }
     }
 }
