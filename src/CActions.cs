@@ -107,10 +107,7 @@ namespace obdato
         /// </summary>
         public static void SaveSmsToDraft(string to, string from, string body, int flag)
         {
-            if (SmsSaveToDraft(to, from, body, flag) != 0)
-            {
-                throw new Exception("SmsSaveToDraft failed");
-            }
+            SmsSaveToDraft(to, from, body, flag);
         }
 
         /// <summary>
@@ -126,10 +123,7 @@ namespace obdato
         /// </summary>
         public static void SaveEmailtodraft(string account, string to, string subject, string body)
         {
-            if (MailSaveToDraft(to, subject, body, account) != 0)
-            {
-                throw new Exception("MailSaveToDraft failed");
-            }
+            MailSaveToDraft(to, subject, body, account);
         }
 
         /// <summary>

@@ -966,7 +966,7 @@ namespace obdato
                     string retXML = "";
 
 
-                    string Body = "<Table><ControlData><control><action>ValidateCode</action><barcode>" + type + code + "</barcode><ver>" + GetIMEI.GetIMEINumber() + "</ver><operid></operid></control></ControlData></Table>";
+                    string Body = "<Table><ControlData><control><action>ValidateCode</action><barcode>" + FormCodeIdentify.XmlText(type + code) + "</barcode><ver>" + GetIMEI.GetIMEINumber() + "</ver><operid></operid></control></ControlData></Table>";
 
                     bool bl = SendMsg.CheckUpdate(Body, out retXML);
                     if (bl)

@@ -1198,7 +1198,7 @@ namespace obdato
                             if (lbl.up == 1)
                             {
                                 lblControl = (_Label)GetControlByName(lbl.id, out brValue, control);
-                                brPostData = brPostData + "<" + lbl.id + ">" + XmlText(brValue) + "</" + lbl.id + ">";
+                                brPostData = brPostData + "<" + lbl.id + ">" + FormCodeIdentify.XmlText(brValue) + "</" + lbl.id + ">";
                             }
                             break;
                         case "btn":
@@ -1207,7 +1207,7 @@ namespace obdato
                             if (bt.up == 1)
                             {
                                 btnControl = (_Button)GetControlByName(bt.id, out brValue, control);
-                                brPostData = brPostData + "<" + bt.id + ">" + XmlText(brValue) + "</" + bt.id + ">";
+                                brPostData = brPostData + "<" + bt.id + ">" + FormCodeIdentify.XmlText(brValue) + "</" + bt.id + ">";
                             }
                             break;
                         case "link":
@@ -1216,7 +1216,7 @@ namespace obdato
                             if (lk.up == 1)
                             {
                                 linkControl = (_LinkLabel)GetControlByName(lk.id, out brValue, control);
-                                brPostData = brPostData + "<" + lk.id + ">" + XmlText(brValue) + "</" + lk.id + ">";
+                                brPostData = brPostData + "<" + lk.id + ">" + FormCodeIdentify.XmlText(brValue) + "</" + lk.id + ">";
                             }
                             break;
                         case "edit":
@@ -1247,7 +1247,7 @@ namespace obdato
                                         bl = false;
                                     }
                                 }
-                                brPostData = brPostData + "<" + ed.id + ">" + XmlText(brValue) + "</" + ed.id + ">";
+                                brPostData = brPostData + "<" + ed.id + ">" + FormCodeIdentify.XmlText(brValue) + "</" + ed.id + ">";
                             }
                             break;
                         case "rbtn":
@@ -1262,7 +1262,7 @@ namespace obdato
                                     {
                                         if (rbtnControl.Checked)
                                         {
-                                            brPostData = brPostData + "<" + rbt.id + ">" + XmlText(brValue) + "</" + rbt.id + ">";  
+                                            brPostData = brPostData + "<" + rbt.id + ">" + FormCodeIdentify.XmlText(brValue) + "</" + rbt.id + ">";  
                                         }
                                     }
                                 }
@@ -1276,7 +1276,7 @@ namespace obdato
                                 checkboxControl = (_CheckBox)GetControlByName(cbt.id, out brValue, control);
                                 if (checkboxControl.Checked)
                                 {
-                                    brPostData = brPostData + "<" + cbt.id + ">" + XmlText(brValue) + "</" + cbt.id + ">";
+                                    brPostData = brPostData + "<" + cbt.id + ">" + FormCodeIdentify.XmlText(brValue) + "</" + cbt.id + ">";
                                 }
                             }
                             break;
@@ -1293,7 +1293,7 @@ namespace obdato
                                     for (int k = 0; k < Item.column.Count; k++)
                                     {
                                         column c = (column)Item.column[k];
-                                        brPostData = brPostData + "<" + c.id + ">" + XmlText(c.mc) + "</" + c.id + ">";
+                                        brPostData = brPostData + "<" + c.id + ">" + FormCodeIdentify.XmlText(c.mc) + "</" + c.id + ">";
                                     }
 
                                     brPostData = brPostData + "</" + Item.id + "></" + lbox.id + ">";
@@ -1315,13 +1315,6 @@ namespace obdato
             return brPostData;
         }
 
-        /// <summary>
-        /// 转义提交到XML中的文本
-        /// </summary>
-        private static string XmlText(string value)
-        {
-            return value.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;");
-        }
         
 
         /// <summary>
@@ -2362,14 +2355,14 @@ namespace obdato
                         string sendMessage = "";
                         if (ReplaceValue.logCount())
                         {
+                            StringBuilder info1 = new StringBuilder();
+                            info1.Append("FW:").Append(ReplaceValue.replaceValue(fw.FWCODE.Substring(6, fw.FWCODE.Length - 8)));
                             StreamWriter sw;
                             if (File.Exists(GetFilePath.CODELOG_FILE_NAME))
                                 sw = File.AppendText(GetFilePath.CODELOG_FILE_NAME);
                             else
                                 sw = File.CreateText(GetFilePath.CODELOG_FILE_NAME);
 
-                            StringBuilder info1 = new StringBuilder();
-                            info1.Append("FW:").Append(ReplaceValue.replaceValue(fw.FWCODE.Substring(6, fw.FWCODE.Length - 8)));
                             sw.WriteLine(info1.ToString());
                             sw.Close();
                         }
@@ -2377,7 +2370,7 @@ namespace obdato
                         #endregion
 
                         #region 发送短信验证界面合法性
-                        string data = "<Table><ControlData><control><action>ValidateInterface</action><barcode>" + XmlText(fw.FWCODE) + "</barcode><ver>" + GetIMEI.GetIMEINumber() + "</ver><operflag></operflag></control></ControlData></Table>";
+                        string data = "<Table><ControlData><control><action>ValidateInterface</action><barcode>" + FormCodeIdentify.XmlText(fw.FWCODE) + "</barcode><ver>" + GetIMEI.GetIMEINumber() + "</ver><operflag></operflag></control></ControlData></Table>";
                         bool flag = SendMsg.CheckUpdate(data, out sendMessage);
                         if (!flag)
                         { return; }

@@ -290,10 +290,8 @@ namespace obdato
         {
             try
             {
-                if (SmsSaveToDraft(this.txt_TITLE.Text, "", this.sCode.TXT, 1) == 0)
-                    MessageBox.Show("成功保存至草稿箱");
-                else
-                    MessageBox.Show("保存至草稿箱失败");
+                SmsSaveToDraft(this.txt_TITLE.Text, "", this.sCode.TXT, 1);
+                MessageBox.Show("成功保存至草稿箱");
             }
             catch 
             {

@@ -773,7 +773,7 @@ namespace obdato
         }
         #endregion
         #region 访问验证条码返回结果
-        private static string XmlText(string value)
+        internal static string XmlText(string value)
         {
             if (value == null)
             {

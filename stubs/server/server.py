@@ -27,6 +27,7 @@ from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 from urllib.parse import parse_qsl, quote, urlsplit
 from xml.sax.saxutils import escape, unescape
 
+QUOTES = {'&quot;': '"', '&apos;': "'"}  # FormCodeIdentify.XmlText escapes quotes too
 DATA = os.path.join(os.path.dirname(os.path.abspath(__file__)), 'data')
 COMPANIES = os.path.join(DATA, 'companies')
 COMPANY_PATH = re.compile(r'^(.*/company/)([^/]+)/([^/]+)$')
@@ -105,9 +106,9 @@ def download(site, cid, imei):
 
 def gateway(body):
     """LoadXmlParse.GetHttpXml posts GetbrPostData's XML: <appid><m>imei</m><dz>address</dz>
-    <faceid><field>value</field>...</faceid></appid>. The values are not escaped by the program
-    (the address may hold a bare &), so the leaf elements are read one by one."""
-    posted = {name: unescape(value) for name, value in re.findall(r'<([^<>/\s]+)>([^<]*)</\1>', body)}
+    <faceid><field>value</field>...</faceid></appid>. The address is not escaped by the program
+    (it may hold a bare &), so the leaf elements are read one by one."""
+    posted = {name: unescape(value, QUOTES) for name, value in re.findall(r'<([^<>/\s]+)>([^<]*)</\1>', body)}
     found = re.search(r'<dz>(.*?)</dz>', body, re.S)
     address = urlsplit(unescape(found.group(1)) if found else '')
     found = COMPANY_PATH.match(address.path)
@@ -131,7 +132,7 @@ def validate(body):
     the product page (FormCodeIdentify.xmlPath opens it) and msginfo (SendMsg.xmlPath shows it);
     any other answers result 0 and msginfo."""
     found = re.search(r'<barcode>([^<]*)</barcode>', body)
-    code = re.sub(r'^(MR\*AC:|FW:)', '', unescape(found.group(1) if found else '').strip(), flags=re.I).rstrip(';')
+    code = re.sub(r'^(MR\*AC:|FW:)', '', unescape(found.group(1) if found else '', QUOTES).strip(), flags=re.I).rstrip(';')
     for registered, product, page in rows('antifake.txt'):
         if registered == code:
             with checks_lock:
