@@ -1,6 +1,5 @@
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Windows.Forms;
 using Xunit;
 using static obdato.Tests.Ui;
@@ -70,12 +69,8 @@ namespace obdato.Tests
         [Fact]
         public void AntiFakeCheckOutOfReachSaysSo()
         {
-            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
             IWebProxy proxy = WebRequest.DefaultWebProxy;
-            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + port);
+            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + FreePort());
             try
             {
                 string answer;

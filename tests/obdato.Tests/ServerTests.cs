@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using System.Net;
-using System.Net.Sockets;
 using Xunit;
 using static obdato.Tests.Ui;
 
@@ -88,10 +87,7 @@ namespace obdato.Tests
             {
                 zip.Write(picture, 0, picture.Length);
             }
-            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            string address = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
-            free.Stop();
+            string address = "http://127.0.0.1:" + FreePort() + "/";
             HttpListener server = new HttpListener();
             server.Prefixes.Add(address);
             server.Start();

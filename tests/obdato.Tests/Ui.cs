@@ -50,10 +50,7 @@ namespace obdato.Tests
         /// <summary>Runs act with the server stand-in (stubs/server) on a free port as the HTTP proxy.</summary>
         internal static void WithServer(Action act)
         {
-            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
+            int port = FreePort();
             string script = Path.Combine(Path.GetDirectoryName(typeof(Ui).Assembly.Location), "../../../../../stubs/server/server.py");
             Process server = Process.Start(new ProcessStartInfo("python3", "\"" + script + "\" " + port)
             {
@@ -74,6 +71,16 @@ namespace obdato.Tests
                 WebRequest.DefaultWebProxy = proxy;
                 server.Kill();
             }
+        }
+
+        /// <summary>A loopback port that nothing listens on.</summary>
+        internal static int FreePort()
+        {
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            return port;
         }
 
         internal static object Call(object o, string name, params object[] args)
