@@ -355,9 +355,8 @@ namespace obdato
         /// <summary>
         ///异或解字节密
         /// </summary>
-        public static string UnEncrypt(byte[] inputButt)
+        public static string UnEncrypt(byte[] btBuffer)
         {
-            byte[] btBuffer = inputButt;
             byte[] btStringOutput = AuthCodeLC(btBuffer);
             string strDecoded = System.Text.Encoding.UTF8.GetString(btStringOutput, 0, btStringOutput.Length);
             return strDecoded;
@@ -375,7 +374,7 @@ namespace obdato
             {
                 btMykey[i] = imei[i];
             }
-            for (i = (int)imei.Length; i < 256; i++)
+            for (i = imei.Length; i < 256; i++)
             {
                 btMykey[i] = System.Convert.ToByte(i);
             }

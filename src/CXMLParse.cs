@@ -136,22 +136,22 @@ namespace obdato
                 }
                 //
                 byte[] buffer = GZIP.inflate(tmpTotal);
-                string strhbpepd = CXMLParse.ConverByteToString(buffer, buffer.Length);
+                string strXML = CXMLParse.ConverByteToString(buffer, buffer.Length);
                 //
                 response.Close();
                 respStream.Close();
                 reader.Close();
-                return strhbpepd;
+                return strXML;
             }
             else
             {
                 // Pipe the stream to a higher level stream reader with the required encoding format.   
                 StreamReader streamReader = new StreamReader(respStream);
-                string xxx = streamReader.ReadToEnd();
+                string strXML = streamReader.ReadToEnd();
                 response.Close();
                 respStream.Close();
                 streamReader.Close();
-                return xxx;
+                return strXML;
             }
         }
         public static byte[] DownloadXML_Encrypted(string strUrl)

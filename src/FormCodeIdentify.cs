@@ -987,7 +987,7 @@ namespace obdato
             //定义菜单所有对象
             for(int i=0,k=this.ThisInterface.vbItemList.Count;i<k;i++)
             {
-                switch ((this.ThisInterface.vbItemList[i].GetType().Name.ToString()).ToLower())
+                switch (this.ThisInterface.vbItemList[i].GetType().Name.ToLower())
                 {
                     case "menu":
                         //绑定菜单对象

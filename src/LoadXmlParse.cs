@@ -546,11 +546,9 @@ namespace obdato
             XmlNode node;
             XmlNodeList nodelist;
             XmlNodeList nodelist1=xmlnode.ChildNodes;
-            XmlNodeList nodelist2;
             menu myminenu = new menu(lr);
             myminenu.LR = lr;
-            nodelist2 = xmlnode.ChildNodes;
-            for (int j = 0; j < nodelist2.Count; j++)
+            for (int j = 0; j < nodelist1.Count; j++)
             {
                 node = nodelist1.Item(j);
                 menubutton menubtn = new menubutton();
@@ -862,7 +860,6 @@ namespace obdato
             myrbtn.y = xmlnode.Attributes["y"] == null ? -100 : int.Parse(xmlnode.Attributes["y"].Value);
             myrbtn.w = xmlnode.Attributes["w"] == null ? 0 : int.Parse(xmlnode.Attributes["w"].Value);
             myrbtn.h = xmlnode.Attributes["h"] == null ? 0 : int.Parse(xmlnode.Attributes["h"].Value);
-            int i0 = 1;
             for (int i = 0; i < nodelist.Count; i++)
             {
                 node = nodelist.Item(i);
@@ -881,7 +878,6 @@ namespace obdato
                 if (node.Name.IndexOf("mc") >= 0)
                 {
                     myrbtn.mc.Add(node.InnerText.Trim());
-                    i0++;
                 }
             }
             return myrbtn;
@@ -1055,7 +1051,7 @@ namespace obdato
         {
             br = false;
             string dz = "";
-            switch (hashselect[name].GetType().Name.ToString())
+            switch (hashselect[name].GetType().Name)
             {
                 case "link":
                     action ac= ((link)hashselect[name]).ac;
@@ -1151,7 +1147,7 @@ namespace obdato
         public static objectclass GetStructFile(string name, Hashtable hashselect)
         {
             objectclass ojbclass = null;
-            switch (hashselect[name].GetType().Name.ToString())
+            switch (hashselect[name].GetType().Name)
             {
                 case "link":
                     ojbclass=(link)hashselect[name];
@@ -1190,7 +1186,7 @@ namespace obdato
                 //得到数据
                 for (int i = 0; i < intfaceinfo.vbItemList.Count; i++)
                 {
-                    switch (intfaceinfo.vbItemList[i].GetType().Name.ToString())
+                    switch (intfaceinfo.vbItemList[i].GetType().Name)
                     {
                         case "label":
                             label lbl = (label)intfaceinfo.vbItemList[i];
@@ -1467,7 +1463,7 @@ namespace obdato
 
             appinfo appInfo = (appinfo)pageclass.hashapp[pageclass.appinfoid];//要进行处理的界面
             interfaceinfo interInfo = (interfaceinfo)appInfo.hashfaceinfo[interfaceid];//具体界面
-            edit editInfo = (edit)(objectclass)GetStructByControl(text.__Tag, interInfo);
+            edit editInfo = (edit)GetStructByControl(text.__Tag, interInfo);
 
 
             if (editInfo.checkrules.Length > 0)

@@ -1681,7 +1681,7 @@ namespace obdato
                 }
                 if (e.KeyCode == System.Windows.Forms.Keys.Up)
                 {
-                    if (!sender.GetType().Name.ToString().Equals("_CheckBox"))
+                    if (!sender.GetType().Name.Equals("_CheckBox"))
                     {
                         do
                         {
@@ -1719,7 +1719,7 @@ namespace obdato
                 }
                 if (e.KeyCode == System.Windows.Forms.Keys.Down)
                 {
-                    if (!sender.GetType().Name.ToString().Equals("_CheckBox"))
+                    if (!sender.GetType().Name.Equals("_CheckBox"))
                     {
                         do
                         {

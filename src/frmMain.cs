@@ -1983,7 +1983,7 @@ namespace obdato
                 }
                 if (e.KeyCode == System.Windows.Forms.Keys.Up)
                 {
-                    if (!sender.GetType().Name.ToString().Equals("_CheckBox"))
+                    if (!sender.GetType().Name.Equals("_CheckBox"))
                     {
                         do
                         {
@@ -2021,7 +2021,7 @@ namespace obdato
                 }
                 if (e.KeyCode == System.Windows.Forms.Keys.Down)
                 {
-                    if (!sender.GetType().Name.ToString().Equals("_CheckBox"))
+                    if (!sender.GetType().Name.Equals("_CheckBox"))
                     {
                         do
                         {
