@@ -469,16 +469,16 @@ namespace obdato
                     {
                         try
                         {
-                            string strResultArray = "http://www.codeservice.example/safefood/SafeFoodConctrol/MainConctrol_Service.jsp";
+                            string strUrl = "http://www.codeservice.example/safefood/SafeFoodConctrol/MainConctrol_Service.jsp";
 
-                            strResultArray += "?fc=";
+                            strUrl += "?fc=";
 
-                            strResultArray += Uri.EscapeDataString(strResult);
+                            strUrl += Uri.EscapeDataString(strResult);
 
-                            strResultArray += "&tp=s&ver=";
+                            strUrl += "&tp=s&ver=";
 
-                            strResultArray += GetIMEI.GetIMEINumber();
-                            CreateProcess("iexplore.exe", strResultArray, System.IntPtr.Zero, System.IntPtr.Zero, 0, 0, System.IntPtr.Zero, System.IntPtr.Zero, System.IntPtr.Zero, new ProcessInfo());
+                            strUrl += GetIMEI.GetIMEINumber();
+                            CreateProcess("iexplore.exe", strUrl, System.IntPtr.Zero, System.IntPtr.Zero, 0, 0, System.IntPtr.Zero, System.IntPtr.Zero, System.IntPtr.Zero, new ProcessInfo());
                           
                         }
                         catch
@@ -1023,8 +1023,6 @@ namespace obdato
 
 			panelCamera.Capture = false;
 			
-			Size size=GetFromSize();
-			
 			pictureBox1.BringToFront();
 			
 			panelCamera.Location=new Point  (-80,0);
@@ -1075,7 +1073,7 @@ namespace obdato
 			{
 				iCurrentStep=AppSet.ZoomValue;
 				ZoomDisplay(iCurrentStep);
-				ChangeRoom(iCurrentStep);
+				ChangeZoom(iCurrentStep);
 			}
 
             if (this.ThisInterface.sb == "0")
@@ -1093,7 +1091,7 @@ namespace obdato
 		}
 		
 		
-       private  Size GetFromSize()
+       private  Size GetFormSize()
 		{
 			if(this.Width==320)
 			{
@@ -1196,15 +1194,15 @@ namespace obdato
                                     }
                                     else
                                     {
-                                        string strResultArray = mssg;
+                                        string strUrl = mssg;
 
-                                        strResultArray += "&ver=";
+                                        strUrl += "&ver=";
 
-                                        strResultArray += GetIMEI.GetIMEINumber();
+                                        strUrl += GetIMEI.GetIMEINumber();
                                         //数据不为空处理
                                         try
                                         {
-                                            CreateProcess("iexplore.exe", strResultArray, System.IntPtr.Zero, System.IntPtr.Zero, 0, 0, System.IntPtr.Zero, System.IntPtr.Zero, System.IntPtr.Zero, System.IntPtr.Zero);
+                                            CreateProcess("iexplore.exe", strUrl, System.IntPtr.Zero, System.IntPtr.Zero, 0, 0, System.IntPtr.Zero, System.IntPtr.Zero, System.IntPtr.Zero, System.IntPtr.Zero);
                                         
                                         }
                                         catch
@@ -1251,17 +1249,17 @@ namespace obdato
 							while (i>0)
 							{
 								rule r1=(rule)ThisApp.rule[ruleid[k]];
-								CheckRule Ckeck1=new CheckRule();
+								CheckRule Check1=new CheckRule();
 								RegularCheck RCheck1=new RegularCheck();
 
-								Ckeck1.StartString=r1.h;
-								Ckeck1.EndString=r1.t;
-								Ckeck1.DivideString=r1.s;
+								Check1.StartString=r1.h;
+								Check1.EndString=r1.t;
+								Check1.DivideString=r1.s;
 								for(int j=0;j<r1.listRule.Count ;j++)
 								{
-									Ckeck1.AddRule((string)r1.r[r1.listRule[j]]);
+									Check1.AddRule((string)r1.r[r1.listRule[j]]);
 								}
-								if(RCheck1.Check(sCodeInfo,Ckeck1,out tNoCodeHeadString))
+								if(RCheck1.Check(sCodeInfo,Check1,out tNoCodeHeadString))
 								{
 									if(r1.ac.id!=null)
 									{
@@ -1271,7 +1269,7 @@ namespace obdato
 									//取代码分析后的结果
                                     this.ResultList = RCheck1.SubString;
 					
-									Ckeck1.HeadString	= tNoCodeHeadString;
+									Check1.HeadString	= tNoCodeHeadString;
 									whether=true;
 									break;
 								}
@@ -1298,9 +1296,9 @@ namespace obdato
 
 				}
 			}
-			catch(Exception excm)
+			catch(Exception ex)
 			{
-				MessageBox.Show(excm.Message);
+				MessageBox.Show(ex.Message);
 				this.btnExit_Click(null,null);
 			}
 		}
@@ -1335,7 +1333,7 @@ namespace obdato
                 if (pictureBoxSave.Visible)
                 {
                     panelCamera = new _Panel();
-                    Size size = GetFromSize();
+                    Size size = GetFormSize();
                     if (bSamsungI718)
                     {
                         pictureBox1.BringToFront();
@@ -1473,7 +1471,7 @@ namespace obdato
 						iCurrentStep = 6;
 					}
 					ZoomDisplay(iCurrentStep);
-					ChangeRoom(iCurrentStep);
+					ChangeZoom(iCurrentStep);
 				}
 			}
 			if(e.KeyCode==System.Windows.Forms.Keys.Down)
@@ -1486,7 +1484,7 @@ namespace obdato
 						iCurrentStep = 0;
 					}
 					ZoomDisplay(iCurrentStep);
-					ChangeRoom(iCurrentStep);
+					ChangeZoom(iCurrentStep);
 				}
 			}
 			if(e.KeyCode==System.Windows.Forms.Keys.Left)
@@ -1499,7 +1497,7 @@ namespace obdato
 						iCurrentStep = 0;
 					}
 					ZoomDisplay(iCurrentStep);
-					ChangeRoom(iCurrentStep);
+					ChangeZoom(iCurrentStep);
 				}
 			}
 			if(e.KeyCode==System.Windows.Forms.Keys.Right)
@@ -1512,7 +1510,7 @@ namespace obdato
 						iCurrentStep = 6;
 					}
 					ZoomDisplay(iCurrentStep);
-					ChangeRoom(iCurrentStep);
+					ChangeZoom(iCurrentStep);
 				}
 			}
 			
@@ -1556,7 +1554,7 @@ namespace obdato
         #endregion
 
         #region 变焦
-        private void ChangeRoom(int i32Step)
+        private void ChangeZoom(int i32Step)
 		{
 		    switch(i32Step)
 			{
@@ -1680,28 +1678,28 @@ namespace obdato
 		{
 			iCurrentStep=1;
 			ZoomDisplay(iCurrentStep);
-			ChangeRoom(iCurrentStep);
+			ChangeZoom(iCurrentStep);
 		}
 
 		private void Zoom2_Click(object sender, System.EventArgs e)
 		{
 			iCurrentStep=2;
 			ZoomDisplay(iCurrentStep);
-			ChangeRoom(iCurrentStep);
+			ChangeZoom(iCurrentStep);
 		}
 
 		private void Zoom3_Click(object sender, System.EventArgs e)
 		{
 			iCurrentStep=3;
 			ZoomDisplay(iCurrentStep);
-			ChangeRoom(iCurrentStep);
+			ChangeZoom(iCurrentStep);
 		}
 
 		private void Zoom4_Click(object sender, System.EventArgs e)
 		{
 			iCurrentStep=4;
 			ZoomDisplay(iCurrentStep);
-			ChangeRoom(iCurrentStep);
+			ChangeZoom(iCurrentStep);
 
 		}
 
@@ -1709,7 +1707,7 @@ namespace obdato
 		{
 			iCurrentStep=5;
 			ZoomDisplay(iCurrentStep);
-			ChangeRoom(iCurrentStep);
+			ChangeZoom(iCurrentStep);
 
 		}
 
@@ -1717,7 +1715,7 @@ namespace obdato
 		{
 			iCurrentStep=6;
 			ZoomDisplay(iCurrentStep);
-			ChangeRoom(iCurrentStep);
+			ChangeZoom(iCurrentStep);
 		}
 		#endregion
 

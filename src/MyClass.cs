@@ -746,24 +746,24 @@ namespace obdato
 	
 	public class datainfo
 	{
-		private Hashtable hahApp;
+		private Hashtable hashApp;
 		/// <summary>
 		/// 应用信息--key为应用id
 		/// </summary>
 		public Hashtable hApp
 		{
-			get{return hahApp;}
-			set{hahApp=value;}
+			get{return hashApp;}
+			set{hashApp=value;}
 		}
 		
-		private Hashtable hahFace;
+		private Hashtable hashFace;
 		/// <summary>
 		/// 本地应用界面缓冲--key为界面id
 		/// </summary>
 		public Hashtable hFace
 		{
-			get{return hahFace;}
-			set{hahFace=value;}
+			get{return hashFace;}
+			set{hashFace=value;}
 		}
 
 		/// <summary>
