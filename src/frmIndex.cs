@@ -1867,11 +1867,11 @@ namespace obdato
                     this.tabindex = ((_ComboBox)cnt).__TabIndex;
                     appinfo appinfo = (obdato.appinfo)pageclass.hashapp[pageclass.appinfoid];
                     interfaceinfo intface = (interfaceinfo)appinfo.hashfaceinfo[appinfo.ff];
-                    combobox menu = (combobox)LoadXmlParse.GetStructByControl(((_ComboBox)cnt).__Tag, intface);
-                    if (menu.menu != null && menu.menu.listlbutton.Count > 0)
+                    combobox cbox = (combobox)LoadXmlParse.GetStructByControl(((_ComboBox)cnt).__Tag, intface);
+                    if (cbox.menu != null && cbox.menu.listlbutton.Count > 0)
                     {
                         System.Windows.Forms.MenuItem item = new System.Windows.Forms.MenuItem();
-                        menubutton mb = (menubutton)menu.menu.listlbutton[0];
+                        menubutton mb = (menubutton)cbox.menu.listlbutton[0];
                         item.Text = mb.mc;
                         item.Click += new System.EventHandler(this.frmOther);
                         this.hashmenu.Add(this.Menu.MenuItems[1].MenuItems.Count.ToString(), mb);
@@ -1895,11 +1895,11 @@ namespace obdato
                     this.tabindex = ((_ComboBox)cnt).__TabIndex;
                     appinfo appinfo = (obdato.appinfo)pageclass.hashapp[pageclass.appinfoid];
                     interfaceinfo intface = (interfaceinfo)appinfo.hashfaceinfo[appinfo.ff];
-                    combobox menu = (combobox)LoadXmlParse.GetStructByControl(((_ComboBox)cnt).__Tag, intface);
+                    combobox cbox = (combobox)LoadXmlParse.GetStructByControl(((_ComboBox)cnt).__Tag, intface);
                     //在菜单添加
-                    if (menu != null && menu.menu != null && menu.menu.listlbutton.Count > 0)
+                    if (cbox != null && cbox.menu != null && cbox.menu.listlbutton.Count > 0)
                     {
-                        menubutton mb = (menubutton)menu.menu.listlbutton[0];
+                        menubutton mb = (menubutton)cbox.menu.listlbutton[0];
                         System.Collections.ArrayList key = new System.Collections.ArrayList(this.hashmenu.Keys);
                         for (int i = 0; i < key.Count; i++)
                         {
@@ -1961,7 +1961,6 @@ namespace obdato
             for (int i = 0; i < ch.Length; i++)
             {
 
-                SizeF tempszie = g.MeasureString(ch[i].ToString(), this.Font);
                 size = g.MeasureString(newstr + ch[i].ToString(), this.Font);
                 if (size.Width > len)
                 {
@@ -2067,17 +2066,17 @@ namespace obdato
                 objectclass stru = LoadXmlParse.GetStructByControl(sender, hashselect);
                 if (stru != null)
                 {
-                    if (((System.Windows.Forms.Control)sender).GetType().Name.Equals("_Button"))
+                    if (sender.GetType().Name.Equals("_Button"))
                     {
                         ac = ((btn)stru).ac;
                         check = ((btn)stru).check;
                     }
-                    else if (((System.Windows.Forms.Control)sender).GetType().Name.Equals("_LinkLabel"))
+                    else if (sender.GetType().Name.Equals("_LinkLabel"))
                     {
                         ac = ((link)stru).ac;
                         check = ((link)stru).check;
                     }
-                    else if (((System.Windows.Forms.Control)sender).GetType().Name.Equals("_ListView"))
+                    else if (sender.GetType().Name.Equals("_ListView"))
                     {
                         listbox listbox = (listbox)stru;
                         for (int i = 0; i < this.panel3.Controls.Count; i++)
@@ -2771,7 +2770,7 @@ namespace obdato
                 {
                     if (hashValue.Count > 0 || rule)
                     {
-                        obdato.action _ac = (obdato.action)ac;
+                        obdato.action _ac = ac;
 
                         #region 事件处理1
 
@@ -3051,10 +3050,10 @@ namespace obdato
                                         string dz = GetActionParameter(_ac, "dz", hashValue, parameterType.First).Trim();
                                         System.Collections.ArrayList zdm = new System.Collections.ArrayList(_ac.hashParameter.Keys);
                                         string canshu = "ver=" + GetIMEI.GetIMEINumber();
-                                        bool blope = true;
-
                                         bool bl = true;
-                                        if (bl)
+
+                                        bool blope = true;
+                                        if (blope)
                                         {
                                             for (int k = 0; k < zdm.Count; k++)
                                             {
@@ -3068,7 +3067,7 @@ namespace obdato
                                                 }
                                                 if ((string)zdm[k] == "brw" && CActions.URLEncoding(GetActionParameter(_ac, ((string)zdm[k]), parameterType.First)).Equals("1"))
                                                 {
-                                                    blope = false;
+                                                    bl = false;
                                                 }
                                             }
                                             if (dz.Equals(""))
@@ -3092,7 +3091,7 @@ namespace obdato
                                                 }
                                             }
 
-                                            if (blope)
+                                            if (bl)
                                             {
                                                 LoadInterface(dz);
                                             }
@@ -3158,7 +3157,6 @@ namespace obdato
 
                 for (int i = 0; i < this.panel3.Controls.Count; i++)
                 {
-                    string name = this.panel3.Controls[i].GetType().Name;
                     switch (this.panel3.Controls[i].GetType().Name)
                     {
                         case "_ListView":
@@ -3167,12 +3165,12 @@ namespace obdato
                             this.iPageNo--;
                             list.__PageNo = this.iPageNo;
                             int begin = this.iPageNo - 1;
-                            int end = int.Parse(this.listbox.page);
+                            int pageSize = int.Parse(this.listbox.page);
                             int imgcount = 0;
                             this.imglist.Images.Clear();
                             for (int j = 0; j < this.listbox.items.Count; j++)
                             {
-                                if (j >= end * begin && j < end * this.iPageNo)
+                                if (j >= pageSize * begin && j < pageSize * this.iPageNo)
                                 {
                                     item item = (obdato.item)this.listbox.items[j];
                                     System.Collections.ArrayList columns = item.column;
@@ -3227,13 +3225,12 @@ namespace obdato
 
         private void menuItemNext_Click(object sender, EventArgs e)
         {
-            int end = int.Parse(this.listbox.page);
-            int pageCount = this.listbox.items.Count % end == 0 ? this.listbox.items.Count / end : this.listbox.items.Count / end + 1;
+            int pageSize = int.Parse(this.listbox.page);
+            int pageCount = this.listbox.items.Count % pageSize == 0 ? this.listbox.items.Count / pageSize : this.listbox.items.Count / pageSize + 1;
             if (pageCount > iPageNo)
             {
                 for (int i = 0; i < this.panel3.Controls.Count; i++)
                 {
-                    string name = this.panel3.Controls[i].GetType().Name;
                     switch (this.panel3.Controls[i].GetType().Name)
                     {
                         case "_ListView":
@@ -3245,7 +3242,7 @@ namespace obdato
                             this.imglist.Images.Clear();
                             for (int j = 0; j < this.listbox.items.Count; j++)
                             {
-                                if (j < end * this.iPageNo && j >= end * begin)
+                                if (j < pageSize * this.iPageNo && j >= pageSize * begin)
                                 {
                                     item item = (obdato.item)this.listbox.items[j];
                                     System.Collections.ArrayList columns = item.column;
@@ -3318,7 +3315,6 @@ namespace obdato
 
         private void menuItemCompanyList_Click(object sender, EventArgs e)
         {
-            string _appid = pageclass.appinfoid;
             pageclass.appinfoid = "";
             interfaceinfo intface = obdato.CFileOperation.CheckConfigInfo();
 
@@ -3351,7 +3347,6 @@ namespace obdato
         private bool CheckUpdate(out string strUrl)
         {
             strUrl = "";
-            obdato.GetIMEI getIMEI = new GetIMEI();
             string xmlFileName = "http://update.example/project/MobileBarCode/update.jsp?os=windowsmobile&ot=plain&ver=" + GetIMEI.GetIMEINumber() + "_" + obdato.pageclass.CurrVersion;
             HttpWebRequest req = (HttpWebRequest)WebRequest.Create(xmlFileName);
             req.KeepAlive = false;

@@ -331,8 +331,7 @@ namespace obdato
                             this.findex.iindex++;
                             link lk=(link)controlList[i];
                             _LinkLabel ll=findex.setlinkcontrol(lk);
-                            int linkIndex = this.findex.iindex;
-                            this.findex.hashselect.Add(linkIndex.ToString(),lk);
+                            this.findex.hashselect.Add(this.findex.iindex.ToString(),lk);
                             ll.Click+=new EventHandler(frmOther);
                             ll.GotFocus += new EventHandler(frmIndex_GotFocus);
                             ll.KeyUp += new KeyEventHandler(frmEdit_KeyUp);
@@ -347,8 +346,7 @@ namespace obdato
                             this.findex.iindex++;
                             btn bt=(btn)controlList[i];
                             _Button b = findex.setbtncontrol(bt);
-                            int k = this.findex.iindex;
-                            this.findex.hashselect.Add(k.ToString(),bt);
+                            this.findex.hashselect.Add(this.findex.iindex.ToString(),bt);
                             b.Click+=new EventHandler(frmOther);
                             b.GotFocus += new EventHandler(frmIndex_GotFocus);
                             b.KeyUp += new KeyEventHandler(frmEdit_KeyUp);
@@ -372,10 +370,9 @@ namespace obdato
                                 {
                                     haschange = true;
                                 }
-                                bool lflag = haschange;
                                 ed.ilabel.hh = ed.hh;
                                 _Label ll2 = findex.setlabelcontrol(ed.ilabel, true, ed.ilabel.sep);
-                                if (lflag)
+                                if (haschange)
                                 {
                                     if (ed.ilabel.pos == 0)
                                     {
@@ -697,13 +694,7 @@ namespace obdato
                 if (flag)
                 {
                     dz = CActions.GetVerURL(dz);
-                    System.IntPtr intPtr = System.IntPtr.Zero;
-                    System.IntPtr intPtr2 = System.IntPtr.Zero;
-                    System.IntPtr intPtr3 = System.IntPtr.Zero;
-                    System.IntPtr intPtr4 = System.IntPtr.Zero;
-                    System.IntPtr intPtr5 = System.IntPtr.Zero;
-                    System.IntPtr intPtr6 = System.IntPtr.Zero;
-                    CreateProcess("iexplore.exe", dz, intPtr, intPtr2, 0, 0, intPtr4, intPtr5, intPtr6, intPtr3);
+                    CreateProcess("iexplore.exe", dz, System.IntPtr.Zero, System.IntPtr.Zero, 0, 0, System.IntPtr.Zero, System.IntPtr.Zero, System.IntPtr.Zero, System.IntPtr.Zero);
                 }
                 else
                 {
@@ -826,12 +817,12 @@ namespace obdato
                     {
                         if (menuItem.Equals(menuItemRight.MenuItems[i]))
                         {
-                            ArrayList katal = new ArrayList(this.hashmenu.Keys);
-                            for (int j = 0; j < katal.Count; j++)
+                            ArrayList key = new ArrayList(this.hashmenu.Keys);
+                            for (int j = 0; j < key.Count; j++)
                             {
-                                if (((menubutton)hashmenu[katal[j]]).mc == menuItem.Text)
+                                if (((menubutton)hashmenu[key[j]]).mc == menuItem.Text)
                                 {
-                                    ac = ((menubutton)hashmenu[katal[j]]).ac;
+                                    ac = ((menubutton)hashmenu[key[j]]).ac;
                                     if (ac.hashParameter.ContainsKey("faceid"))
                                     {
                                         faceid = (string)ac.hashParameter["faceid"];
@@ -886,18 +877,18 @@ namespace obdato
 
             if (ac.id != null)
             {
-				string[] katarr=ac.id.Split(Convert.ToChar(","));
-                for (int y = 0; y < katarr.Length;y++ )
+				string[] _action=ac.id.Split(',');
+                for (int y = 0; y < _action.Length;y++ )
                 {
-                    if (katarr[y].Equals("-1"))
+                    if (_action[y].Equals("-1"))
                     {
                         frmExit(sender, e);
                     }
-                    else if (katarr[y].Equals("0"))
+                    else if (_action[y].Equals("0"))
                     {
                         frmClose(sender, e);
                     }
-                    else if (katarr[y].Equals("2"))
+                    else if (_action[y].Equals("2"))
                     {
                         if (faceid.Length == 0)
                         {
@@ -908,11 +899,11 @@ namespace obdato
                             frmOpenint(sender, e, check);
                         }
                     }
-                    else if (katarr[y].Equals("11"))
+                    else if (_action[y].Equals("11"))
                     {
                         frmHistory(sender, e);
                     }
-                    else if (katarr[y].Equals("15"))
+                    else if (_action[y].Equals("15"))
                     {
                         try
                         {
@@ -922,9 +913,9 @@ namespace obdato
                                 CActions.CallPhone(diannao);
                             }
                         }
-                        catch (Exception exxx) { }
+                        catch (Exception ex) { }
                     }
-                    else if (katarr[y].Equals("16"))
+                    else if (_action[y].Equals("16"))
                     {
                         try
                         {
@@ -943,7 +934,7 @@ namespace obdato
                         }
                         catch (Exception ey) { }
                     }
-                    else if (katarr[y].Equals("17"))
+                    else if (_action[y].Equals("17"))
                     {
                         try
                         {
@@ -955,7 +946,7 @@ namespace obdato
                         {
                         }
                     }
-                    else if (katarr[y].Equals("18"))
+                    else if (_action[y].Equals("18"))
                     {
                         try
                         {
@@ -969,7 +960,7 @@ namespace obdato
                             System.Windows.Forms.MessageBox.Show("保存至草稿箱失败!");
                         }
                     }
-                    else if (katarr[y].Equals("19"))
+                    else if (_action[y].Equals("19"))
                     {
                         try
                         {
@@ -984,7 +975,7 @@ namespace obdato
                             System.Windows.Forms.MessageBox.Show("发送邮件失败!");
                         }
                     }
-                    else if (katarr[y].Equals("20"))
+                    else if (_action[y].Equals("20"))
                     {
                         try
                         {
@@ -1004,7 +995,7 @@ namespace obdato
                             System.Windows.Forms.MessageBox.Show("保存至草稿箱失败!");
                         }
                     }
-                    else if (katarr[y].Equals("21"))
+                    else if (_action[y].Equals("21"))
                     {
                         try
                         {
@@ -1018,7 +1009,7 @@ namespace obdato
                             System.Windows.Forms.MessageBox.Show("彩信发送失败!");
                         }
                     }
-                    else if (katarr[y].Equals("22"))
+                    else if (_action[y].Equals("22"))
                     {
                         try
                         {
@@ -1026,20 +1017,20 @@ namespace obdato
                             String url2 = GetActionParameter(ac, "dz", parameterType.First).Trim();
 
 
-                            ArrayList katal = new ArrayList(ac.hashParameter.Keys);
+                            ArrayList zdm = new ArrayList(ac.hashParameter.Keys);
                             String temp1 = "";
-                            for (int i = 0; i < katal.Count; i++)
+                            for (int i = 0; i < zdm.Count; i++)
                             {
                                 if (temp1 == "")
                                 {
-                                    if (((string)katal[i]) != "SUB" && ((string)katal[i]) != "sub" && ((string)katal[i]) != "dz")
+                                    if (((string)zdm[i]) != "SUB" && ((string)zdm[i]) != "sub" && ((string)zdm[i]) != "dz")
                                     {
-                                        temp1 = (string)katal[i] + "=" + CActions.URLEncoding(GetActionParameter(ac, (string)katal[i], parameterType.First));
+                                        temp1 = (string)zdm[i] + "=" + CActions.URLEncoding(GetActionParameter(ac, (string)zdm[i], parameterType.First));
                                     }
                                 }
-                                else if (((string)katal[i]) != "SUB" && ((string)katal[i]) != "sub" && ((string)katal[i]) != "dz")
+                                else if (((string)zdm[i]) != "SUB" && ((string)zdm[i]) != "sub" && ((string)zdm[i]) != "dz")
                                 {
-                                    temp1 += "&" + (string)katal[i] + "=" + CActions.URLEncoding(GetActionParameter(ac, (string)katal[i], parameterType.First));
+                                    temp1 += "&" + (string)zdm[i] + "=" + CActions.URLEncoding(GetActionParameter(ac, (string)zdm[i], parameterType.First));
                                 }
                             }
 
@@ -1072,29 +1063,29 @@ namespace obdato
                         {
                         }
                     }
-                    else if (katarr[y].Equals("23") || katarr[y].Equals("1"))
+                    else if (_action[y].Equals("23") || _action[y].Equals("1"))
                     {
                         try
                         {
                             String url2 = GetActionParameter(ac, "dz", parameterType.First).Trim();
-                            ArrayList katal = new ArrayList(ac.hashParameter.Keys);
+                            ArrayList zdm = new ArrayList(ac.hashParameter.Keys);
                             String temp1 = "";
                             bool flag = true;
                             bool flag1 = true;
                             if (check.Equals("1")) { LoadXmlParse.GetbrPostData(out flag1, "", this.intfaceinfo, this.panel3.Controls); }
                             if (flag1)
                             {
-                                for (int i = 0; i < katal.Count; i++)
+                                for (int i = 0; i < zdm.Count; i++)
                                 {
-                                    if ((string)katal[i] != "dz" && (string)katal[i] != "brw")
+                                    if ((string)zdm[i] != "dz" && (string)zdm[i] != "brw")
                                     {
                                         if (!temp1.Equals(""))
                                         {
                                             temp1 += "&";
                                         }
-                                        temp1 += (string)katal[i] + "=" + CActions.URLEncoding(GetActionParameter(ac, (string)katal[i], parameterType.First));
+                                        temp1 += (string)zdm[i] + "=" + CActions.URLEncoding(GetActionParameter(ac, (string)zdm[i], parameterType.First));
                                     }
-                                    if ((string)katal[i] == "brw" && CActions.URLEncoding(GetActionParameter(ac, (string)katal[i], parameterType.First)).Equals("1"))
+                                    if ((string)zdm[i] == "brw" && CActions.URLEncoding(GetActionParameter(ac, (string)zdm[i], parameterType.First)).Equals("1"))
                                     {
                                         flag = false;
                                     }
@@ -1442,14 +1433,14 @@ namespace obdato
         {
             try
             {
-                string temp;
-                action ac2 = null;
+                string pageid;
+                action ruleac = null;
                 action ac3 = null;
-                bool except = false;
-                Hashtable ht = LoadXmlParse.OpenRule(interfaceid, this.Controls, out temp, strac, ref ac2,ref except);
-                if (ac2 != null)
+                bool bMenuReturn = false;
+                Hashtable ht = LoadXmlParse.OpenRule(interfaceid, this.Controls, out pageid, strac, ref ruleac,ref bMenuReturn);
+                if (ruleac != null)
                 {
-                    ac3 = ac2;
+                    ac3 = ruleac;
                 }
                 else if (strac.id != null)
                 {
@@ -1462,7 +1453,7 @@ namespace obdato
 
                 if (ac3 != null)
                 {
-                    if (ht.Count > 0 || except)
+                    if (ht.Count > 0 || bMenuReturn)
                     {
                         #region doaction
 
@@ -1471,7 +1462,7 @@ namespace obdato
                             action ac = ac3;
                             if (ac.id != null)
                             {
-                                string[] tempArr = ac.id.Split(Convert.ToChar(","));
+                                string[] tempArr = ac.id.Split(',');
                                 for (int g = 0; g < tempArr.Length; g++)
                                 {
                                     if (tempArr[g].Equals("-1"))
@@ -1562,7 +1553,7 @@ namespace obdato
                                                 CActions.CallPhone(diannao);
                                             }
                                         }
-                                        catch (Exception exxx) { }
+                                        catch (Exception ex) { }
                                     }
                                     else if (tempArr[g].Equals("16"))
                                     {
@@ -1668,21 +1659,21 @@ namespace obdato
                                             String url2 = GetActionParameter(ac, "dz", ht, parameterType.First).Trim();
 
 
-                                            ArrayList katal = new ArrayList(ac.hashParameter.Keys);
+                                            ArrayList zdm = new ArrayList(ac.hashParameter.Keys);
                                             String temp1 = "";
 
-                                            for (int i = 0; i < katal.Count; i++)
+                                            for (int i = 0; i < zdm.Count; i++)
                                             {
                                                 if (temp1 == "")
                                                 {
-                                                    if (((string)katal[i]) != "SUB" && ((string)katal[i])!="sub" && ((string)katal[i]) != "dz")
+                                                    if (((string)zdm[i]) != "SUB" && ((string)zdm[i])!="sub" && ((string)zdm[i]) != "dz")
                                                     {
-                                                        temp1 = (string)katal[i] + "=" + CActions.URLEncoding(GetActionParameter(ac, (string)katal[i], ht, parameterType.First));
+                                                        temp1 = (string)zdm[i] + "=" + CActions.URLEncoding(GetActionParameter(ac, (string)zdm[i], ht, parameterType.First));
                                                     }
                                                 }
-                                                else if (((string)katal[i]) != "SUB" && ((string)katal[i]) != "sub" && ((string)katal[i]) != "dz")
+                                                else if (((string)zdm[i]) != "SUB" && ((string)zdm[i]) != "sub" && ((string)zdm[i]) != "dz")
                                                 {
-                                                    temp1 += "&" + (string)katal[i] + "=" + CActions.URLEncoding(GetActionParameter(ac, (string)katal[i], ht, parameterType.First));
+                                                    temp1 += "&" + (string)zdm[i] + "=" + CActions.URLEncoding(GetActionParameter(ac, (string)zdm[i], ht, parameterType.First));
                                                 }
                                         }
 
@@ -1720,24 +1711,24 @@ namespace obdato
                                         try
                                         {
                                             String url1 = GetActionParameter(ac, "dz", ht, parameterType.First).Trim();
-                                            ArrayList katal = new ArrayList(ac.hashParameter.Keys);
+                                            ArrayList zdm = new ArrayList(ac.hashParameter.Keys);
                                             String url2 = "ver=" + GetIMEI.GetIMEINumber();
                                             bool flag = true;
                                             bool flag1 = true;
                                             LoadXmlParse.GetbrPostData(out flag1, "", intfaceinfo, this.panel3.Controls);
                                             if (flag1)
                                             {
-                                                for (int i = 0; i < katal.Count; i++)
+                                                for (int i = 0; i < zdm.Count; i++)
                                                 {
-                                                    if ((string)katal[i] != "dz" && (string)katal[i] != "brw")
+                                                    if ((string)zdm[i] != "dz" && (string)zdm[i] != "brw")
                                                     {
                                                         if (!url2.Equals(""))
                                                         {
                                                             url2 += "&";
                                                         }
-                                                        url2 += (string)katal[i] + "=" + CActions.URLEncoding(GetActionParameter(ac, (string)katal[i], parameterType.First, ht));
+                                                        url2 += (string)zdm[i] + "=" + CActions.URLEncoding(GetActionParameter(ac, (string)zdm[i], parameterType.First, ht));
                                                     }
-                                                    if ((string)katal[i] == "brw" && CActions.URLEncoding(GetActionParameter(ac, (string)katal[i], parameterType.First)).Equals("1"))
+                                                    if ((string)zdm[i] == "brw" && CActions.URLEncoding(GetActionParameter(ac, (string)zdm[i], parameterType.First)).Equals("1"))
                                                     {
                                                         flag = false;
                                                     }
@@ -2190,13 +2181,13 @@ namespace obdato
                                 if (t.menu.listlbutton.Count > 0)
                                 {
                                     obdato.menubutton btn = (menubutton)t.menu.listlbutton[0];
-                                    ArrayList katal = new ArrayList(hashmenu.Keys);
-                                    for (int i = 0; i < katal.Count; i++)
+                                    ArrayList key = new ArrayList(hashmenu.Keys);
+                                    for (int i = 0; i < key.Count; i++)
                                     {
-                                        menubutton mb = (menubutton)hashmenu[katal[i]];
+                                        menubutton mb = (menubutton)hashmenu[key[i]];
                                         if (mb.mc == btn.mc)
                                         {
-                                            this.hashmenu.Remove(katal[i]);
+                                            this.hashmenu.Remove(key[i]);
                                         }
                                     }
                                     for (int i = 0; i < this.Menu.MenuItems[1].MenuItems.Count; i++)
