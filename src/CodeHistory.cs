@@ -292,7 +292,7 @@ namespace obdato
                     {
                         break;
                     }
-                    lineTxt = codeLogs[codeLogs.Length - 1 - i].ToString();
+                    lineTxt = codeLogs[codeLogs.Length - 1 - i];
                     System.Windows.Forms.ListViewItem my_item = new System.Windows.Forms.ListViewItem();
                     i++;
                     if (lineTxt.Trim().Length == 0)
@@ -434,7 +434,7 @@ namespace obdato
                             break;
                         }
 
-                        lineTxt = codeLogs[codeLogs.Length - 1 - i].ToString();
+                        lineTxt = codeLogs[codeLogs.Length - 1 - i];
                         System.Windows.Forms.ListViewItem my_item = new System.Windows.Forms.ListViewItem();
                         i++;
                         if (lineTxt.Trim().Length == 0)
@@ -1082,19 +1082,19 @@ namespace obdato
         {
             try
             {
-                string text = "";
+                string fileName = "";
                 if (tabType == 0)
                 {
                     if (stype == true)
                     {
-                        text = GetFilePath.CODELOG_FILE_NAME;
-                        int selectCount = this.pan_CODELOG.FocusedItem.Index;
-                        StreamWriter sw = System.IO.File.CreateText(text);
+                        fileName = GetFilePath.CODELOG_FILE_NAME;
+                        int selectIndex = this.pan_CODELOG.FocusedItem.Index;
+                        StreamWriter sw = System.IO.File.CreateText(fileName);
                         pan_CODELOG.Controls.Clear();
 
                         for (int i = logs.Count - 1; i >= 0; i--)
                         {
-                            if (i != selectCount)
+                            if (i != selectIndex)
                             {
                                 sw.WriteLine(logs[i]);
                             }
@@ -1114,14 +1114,14 @@ namespace obdato
                 {
                     if (ltype == true)
                     {
-                        text = GetFilePath.COLLECTION_FILE_NAME;
-                        int selectCount = this.pan_CODELOG.FocusedItem.Index;
-                        StreamWriter sw = System.IO.File.CreateText(text);
+                        fileName = GetFilePath.COLLECTION_FILE_NAME;
+                        int selectIndex = this.pan_CODELOG.FocusedItem.Index;
+                        StreamWriter sw = System.IO.File.CreateText(fileName);
                         pan_CODELOG.Controls.Clear();
 
                         for (int i = codes.Count - 1; i >= 0; i--)
                         {
-                            if (i != selectCount)
+                            if (i != selectIndex)
                             {
                                 sw.WriteLine(codes[i]);
                             }
@@ -1264,7 +1264,6 @@ namespace obdato
         {
             if (qrCode != null)
             {
-                GetIMEI imei = new GetIMEI();
                 object CodeContent = qrCode.CodeContent;
                 string urlway = "";
                 switch (qrCode.CodeType)

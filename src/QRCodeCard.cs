@@ -1444,13 +1444,13 @@ namespace obdato
         {
             try
             {
-                string strWBs = this.txt_URL.Text.Trim();
-                strWBs = strWBs.Replace("&", "&amp;");
-                strWBs = strWBs.Replace("'", "&apos;");
-                strWBs = strWBs.Replace("\"", "&quot;");
-                strWBs = strWBs.Replace("<", "&lt;");
-                strWBs = strWBs.Replace(">", "&gt;");
-                if (strWBs.Equals(""))
+                string strUrl = this.txt_URL.Text.Trim();
+                strUrl = strUrl.Replace("&", "&amp;");
+                strUrl = strUrl.Replace("'", "&apos;");
+                strUrl = strUrl.Replace("\"", "&quot;");
+                strUrl = strUrl.Replace("<", "&lt;");
+                strUrl = strUrl.Replace(">", "&gt;");
+                if (strUrl.Equals(""))
                 {
                     MessageBox.Show("网址不能为空");
                     return;
@@ -1459,7 +1459,7 @@ namespace obdato
                 string str;
                 str = "<wap-provisioningdoc><characteristic type='BrowserFavorite'>";
                 str = str + "<characteristic type='" + strName + "'>";
-                str = str + "<parm name='URL' value='" + strWBs + "'/>";
+                str = str + "<parm name='URL' value='" + strUrl + "'/>";
                 str = str + "</characteristic>";
                 str = str + "</characteristic>";
                 str = str + "</wap-provisioningdoc>";

@@ -134,7 +134,7 @@ namespace obdato
             this.Controls.Add(this.label3);
             this.Controls.Add(this.txt_TITLE);
             this.Controls.Add(this.label1);
-            this.Menu = Menu = mainMenu;
+            this.Menu = mainMenu;
             this.Text = pageclass.titleText;
             this.Load += new System.EventHandler(this.QRCodeSM_Load);
         }
@@ -171,8 +171,8 @@ namespace obdato
                 {
                     menuGETCODE.Text = "选择联系人";
                 }
-                txt_TITLE.Text = sCode.SM.ToString();
-                txt_CONTENT.Text = sCode.TXT.ToString();
+                txt_TITLE.Text = sCode.SM;
+                txt_CONTENT.Text = sCode.TXT;
                 return;
         }
 

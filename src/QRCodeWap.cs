@@ -523,16 +523,16 @@ namespace obdato
                     else
                         sw = File.CreateText(GetFilePath.COLLECTION_FILE_NAME);
  
-                     StringBuilder strLog = new StringBuilder("7");
+                     StringBuilder sb = new StringBuilder("7");
                     //
-                     strLog.Append("BN:").Append(ReplaceValue.replaceValue(this.sCode.BN));
-                     strLog.Append("INTR:").Append(ReplaceValue.replaceValue(this.sCode.INTR));
-                     strLog.Append("COD:").Append(ReplaceValue.replaceValue(this.sCode.COD));
-                     strLog.Append("ST:").Append(ReplaceValue.replaceValue(this.sCode.ST));
+                     sb.Append("BN:").Append(ReplaceValue.replaceValue(this.sCode.BN));
+                     sb.Append("INTR:").Append(ReplaceValue.replaceValue(this.sCode.INTR));
+                     sb.Append("COD:").Append(ReplaceValue.replaceValue(this.sCode.COD));
+                     sb.Append("ST:").Append(ReplaceValue.replaceValue(this.sCode.ST));
                    
                      try
                      {
-                         sw.WriteLine(strLog.ToString());
+                         sw.WriteLine(sb.ToString());
                      }
                      finally
                      {
