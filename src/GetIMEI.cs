@@ -42,13 +42,13 @@ namespace obdato
 
 			lSize = BitConverter.ToInt32(data, 36);
 			lStart = BitConverter.ToInt32(data, 40);
-            ret.SerialNumber =  Encoding.Unicode.GetString(data, lStart, lSize).ToString();
+            ret.SerialNumber =  Encoding.Unicode.GetString(data, lStart, lSize);
             ret.SerialNumber = ret.SerialNumber.Replace("\0", "");
 
 			
 			lSize = BitConverter.ToInt32(data, 44);
 			lStart = BitConverter.ToInt32(data, 48);
-            ret.SubscriberNumber =  Encoding.Unicode.GetString(data, lStart, lSize).ToString();
+            ret.SubscriberNumber =  Encoding.Unicode.GetString(data, lStart, lSize);
 			ret.SubscriberNumber = ret.SubscriberNumber.Replace("\0", "");
 			return ret;
 		}
